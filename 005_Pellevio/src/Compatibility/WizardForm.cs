@@ -347,7 +347,7 @@ namespace Compatibility
 			{
 				if (!oldPage.MoveNext())
 					return false;
-				if (newPage != null && oldPage.IsOpen)
+				if (newPage != null && oldPage.IsOpen())
 					newPage.AddRow(oldPage.ReadRow());
 			}
 
@@ -379,7 +379,7 @@ namespace Compatibility
 			newPage.Reset();
 
 			// Set the page title.
-			this.OnChangePageTitle(newPage.PageTitle);
+			this.OnChangePageTitle(newPage.GetTitle());
 		}
 
 		/// <summary>

@@ -5,7 +5,7 @@ namespace Helpers
     /// <summary>
     /// Represents the method that handles an item event.
     /// </summary>
-    internal delegate void ItemEventHandler(object sender, global::App.Forms.Constants.ItemEventArgs e);
+    internal delegate void ItemEventHandler(object sender, global::App.Forms.Constants.WizardEventArgs e);
     #endregion	
 
 	#region ControlWrapper
@@ -27,7 +27,7 @@ namespace Helpers
     /// <summary>
     /// Represents the method that handles a data event.
     /// </summary>
-    internal delegate void DataEventHandler(object sender, global::EventHandlers.DataEventArgs e);
+    internal delegate void DataEventHandler(object sender, global::EventHandlers.SelectionChangedEventArgs e);
     #endregion
 }
 
@@ -84,7 +84,7 @@ namespace App.Forms.Templates
 		/// Obtiene el nombre del control contenido.
 		/// </summary>
 		/// <returns>Nombre del control contenido.</returns>     
-		string GetControlName();
+		string GetTitle();
         
         /// <summary>
         /// Determina si la lectura del valor determina si debe aparecer en el control como null

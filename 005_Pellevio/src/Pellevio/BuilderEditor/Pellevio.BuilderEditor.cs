@@ -394,11 +394,11 @@ namespace ListViewControls
 			// passes and the dialog.
 			if (this.registeredIds == null)
 			{
-				int count = this.controlsTable.GetCount();
+				int count = this.controlsTable.Count;
 				this.registeredIds = new string[count];
 				for (int i = 0; i < count; i++)
 				{
-					this.registeredIds[i] = this.controlsTable.GetRow(i).GetName();
+					this.registeredIds[i] = this.controlsTable[i].FullName;
 				}
 				Array.Sort(this.registeredIds);
 			}
@@ -759,10 +759,10 @@ namespace App.Forms.Constants {
             this.openFileDialog.Filter = "Executable files (*.dll; *.exe)|*.dll;*.exe|All files (*.*)|*.*";
             this.openFileDialog.DefaultExt = "dll";
             this.assembliesTable = assembliesDataTable;
-            int count = this.assembliesTable.GetCount();
+            int count = this.assembliesTable.Count;
             string[] assemblyNames = new string[count];
             for (int i = 0; i < count; i++) {
-                assemblyNames[i] = this.assembliesTable.GetRow(i).GetName();
+                assemblyNames[i] = this.assembliesTable[i].FullName;
             }
             this.assemblyListBox.Items.AddRange(assemblyNames);
             // With nothing registered, only the file option is usable. Setting Checked raises
@@ -829,12 +829,12 @@ namespace App.Forms.Constants {
                 bool reload;
                 // Exactly one of assemblyFile and assemblyName is non-empty here, depending on the
                 // chosen radio button.
-                this.assembly = Helpers.AssemblyHelper.LoadAssembly(assemblyFile, assemblyName, out reload);
+                this.assembly = Helpers.AssemblyLoader.LoadAssembly(assemblyFile, assemblyName, out reload);
                 // When a reload is requested, the assembly is loaded again by its full name alone.
                 // If that fails, the first load is kept.
                 if (reload) {
                     try {
-                        Assembly loadedAssembly = Helpers.AssemblyHelper.LoadAssembly(string.Empty, this.assembly.FullName, out reload);
+                        Assembly loadedAssembly = Helpers.AssemblyLoader.LoadAssembly(string.Empty, this.assembly.FullName, out reload);
                         this.assembly = loadedAssembly;
                     } catch {
                     }
@@ -847,7 +847,7 @@ namespace App.Forms.Constants {
                 return false;
             }
             int status;
-            this.controlTypes = Helpers.AssemblyHelper.GetControlTypes(this.assembly, out status);
+            this.controlTypes = Helpers.AssemblyLoader.GetControlTypes(this.assembly, out status);
             // -1 means control types were found. 0 and 1 have their own messages. Any other value
             // blocks the step without a message.
             if (status != -1) {
@@ -881,7 +881,7 @@ namespace App.Forms.Constants {
             DataRow[] rows = this.assembliesTable.Select(string.Format("CodeBase = '{0}'", path.Replace("'", "''")));
             itemIndex = -1;
             if (rows != null && rows.Length > 0) {
-                itemIndex = this.assemblyListBox.FindStringExact(((global::ControlConfiguration.ConfigDatabase.AssemblyEntry)rows[0]).GetName());
+                itemIndex = this.assemblyListBox.FindStringExact(((global::ControlConfiguration.ConfigDatabase.AssemblyEntry)rows[0]).FullName);
             }
             // A matching row whose name is not in the list box still reports false.
             return itemIndex > -1;
