@@ -428,13 +428,13 @@ namespace Compatibility
 			button.Text = action.Text;
 			button.Visible = action.Visible;
 			button.Tag = action.Action;
-			// A button with a DialogResult makes the modal form close after its Click handler
-			// runs. Done relies on that order.
-			button.DialogResult = action.Result;
+			// The result closes the modal form after the button's Click handler has run. Done
+			// relies on that order.
+			this.SetButtonResult(button, action.Result);
 
 			// That way if someone hits escape it corresponds to the 
 			// cancel button.
-			if (button.DialogResult == DialogResult.Cancel)
+			if (action.Result == DialogResult.Cancel)
 				this.CancelButton = button;
 		}
 

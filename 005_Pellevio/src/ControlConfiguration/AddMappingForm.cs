@@ -7,10 +7,10 @@ namespace ControlConfiguration {
 	using System.ComponentModel;
 	using System.Collections;
 	using System.Globalization;
-	using a;
 	using App.Forms.Constants;
 	using App.Forms.Templates;
 	using Helpers;
+	using ListViewControls;
 	using Pellevio;
 
 	/// <summary>
@@ -242,14 +242,14 @@ namespace ControlConfiguration {
 		/// here so it can be selected.
 		/// </summary>
 		void IStringReceiver.Receive(string dataType) {
-			MappingTable schemaTable = builderDataForm.a().A().A();
-			MappingRow column = schemaTable.A(dataType);
+			ConfigDatabase.MappingTable schemaTable = builderDataForm.Settings.Configuration.Mapping;
+			ConfigDatabase.ControlDetailRow column = schemaTable.FindByTypeName(dataType);
 
 			cbxDataType.Items.Add(dataType);
-			cbxAddControl.SelectedItem = column.ahk() ? null : column.a();
-			cbxEditControl.SelectedItem = column.ahm() ? null : column.B();
-			cbxReadOnlyControl.SelectedItem = column.aho() ? null : column.b();
-			cbxValidatorControl.SelectedItem = column.ahq() ? null : column.C();
+			cbxAddControl.SelectedItem = column.IsAddControlNull() ? null : column.AddControl;
+			cbxEditControl.SelectedItem = column.IsEditControlNull() ? null : column.EditControl;
+			cbxReadOnlyControl.SelectedItem = column.IsReadOnlyControlNull() ? null : column.ReadOnlyControl;
+			cbxValidatorControl.SelectedItem = column.IsValidatorControlNull() ? null : column.ValidatorControl;
 
 			cbxDataType.SelectedItem = dataType;
 			editType = dataType;
@@ -277,14 +277,14 @@ namespace ControlConfiguration {
 		private string[] ControlNames {
 			get {
 				if (this.controlNames == null) {
-					ControlInfo[] controls = builderDataForm.a().A();
+					ControlInfo[] controls = builderDataForm.Settings.Controls;
 
 					// One extra slot holds "(None)" at the front. Five controls give a six-entry
 					// array.
 					this.controlNames = new string[controls.Length + 1];
 					this.controlNames[0] = "(None)";
 					for (int i = 0; i < controls.Length; i++) {
-						this.controlNames[i + 1] = controls[i].A();
+						this.controlNames[i + 1] = controls[i].ControlId;
 					}
 				}
 				return this.controlNames;
@@ -293,12 +293,12 @@ namespace ControlConfiguration {
 		private string[] ValidatorNames {
 			get {
 				if (this.validatorNames == null) {
-					ControlInfo[] controls = builderDataForm.a().ut();
+					ControlInfo[] controls = builderDataForm.Settings.Validators;
 
 					this.validatorNames = new string[controls.Length + 1];
 					this.validatorNames[0] = "(None)";
 					for (int i = 0; i < controls.Length; i++) {
-						this.validatorNames[i + 1] = controls[i].A();
+						this.validatorNames[i + 1] = controls[i].ControlId;
 					}
 				}
 				return this.validatorNames;
@@ -308,14 +308,14 @@ namespace ControlConfiguration {
 		/// Loads the type names that have no mapping yet into the cbxDataType combobox
 		/// </summary>
 		private void LoadDataTypes() {
-			MappingTable schemaTable = builderDataForm.a().A().A();
-			int columnCount = schemaTable.A();
+			ConfigDatabase.MappingTable schemaTable = builderDataForm.Settings.Configuration.Mapping;
+			int columnCount = schemaTable.Count;
 			string[] dataTypeNames = new string[columnCount];
 
 			for (int i = 0; i < columnCount; i++) {
 				// Names are lowercased with the invariant culture so the check below ignores case
 				// and does not depend on the user's locale.
-				dataTypeNames[i] = schemaTable.A(i).A().ToLower(CultureInfo.InvariantCulture);
+				dataTypeNames[i] = schemaTable[i].TypeName.ToLower(CultureInfo.InvariantCulture);
 			}
 
 			string[] allTypeNames = new string[] {
@@ -377,9 +377,9 @@ namespace ControlConfiguration {
 			}
 		}
 
-		private ControlDefinition GetControl(ComboBox comboBox) {
+		private ConfigDatabase.ControlEntry GetControl(ComboBox comboBox) {
 			if (comboBox.SelectedIndex > 0) {
-				return builderDataForm.a().A().A().A((string)comboBox.SelectedItem);
+				return builderDataForm.Settings.Configuration.Control.FindByFullName((string)comboBox.SelectedItem);
 			}
 			else {
 				return null;
@@ -387,30 +387,30 @@ namespace ControlConfiguration {
 		}
 
 		private void OkClick(object sender, System.EventArgs e) {
-			this.b(false);
+			this.CloseDeferred = false;
 			// btnOk has DialogResult.OK, so the dialog still closes when nothing changed; only the
 			// save is skipped.
 			if (!this.changed) {
 				return;
 			}
-			MappingTable schemaTable = builderDataForm.a().A().A();
+			ConfigDatabase.MappingTable schemaTable = builderDataForm.Settings.Configuration.Mapping;
 
 			try {
 				if (Editing) {
-					MappingRow column = schemaTable.A(editType);
+					ConfigDatabase.ControlDetailRow column = schemaTable.FindByTypeName(editType);
 
 					this.UpdateColumn(column);
 				}
 				else {
 					// The new row is filled in before it is added to the table.
-					MappingRow newColumn = schemaTable.ahi();
+					ConfigDatabase.ControlDetailRow newColumn = (ConfigDatabase.ControlDetailRow)schemaTable.NewRow();
 					this.UpdateColumn(newColumn);
-					schemaTable.A(newColumn);
+					schemaTable.Rows.Add(newColumn);
 				}
 				// Commits all pending changes in the table at once.
 				schemaTable.AcceptChanges();
 			} catch (Exception ex) {
-				this.b(true);
+				this.CloseDeferred = true;
 				// Rolls back every uncommitted change in the table, so a partly updated row is not
 				// kept.
 				schemaTable.RejectChanges();
@@ -421,35 +421,35 @@ namespace ControlConfiguration {
 		/// Copies the dialog's selections into the row. A control box left at "(None)" or with no
 		/// selection clears that field rather than keeping an old value.
 		/// </summary>
-		private void UpdateColumn(MappingRow column) {
-			column.A((string)cbxDataType.SelectedItem);
+		private void UpdateColumn(ConfigDatabase.ControlDetailRow column) {
+			column.TypeName = (string)cbxDataType.SelectedItem;
 
 			if (cbxAddControl.SelectedIndex > 0) {
-				column.a((string)cbxAddControl.SelectedItem);
+				column.AddControl = (string)cbxAddControl.SelectedItem;
 			}
 			else {
-				column.ahl();
+				column.SetAddControlNull();
 			}
 
 			if (cbxEditControl.SelectedIndex > 0) {
-				column.B((string)cbxEditControl.SelectedItem);
+				column.EditControl = (string)cbxEditControl.SelectedItem;
 			}
 			else {
-				column.ahn();
+				column.SetEditControlNull();
 			}
 
 			if (cbxReadOnlyControl.SelectedIndex > 0) {
-				column.b((string)cbxReadOnlyControl.SelectedItem);
+				column.ReadOnlyControl = (string)cbxReadOnlyControl.SelectedItem;
 			}
 			else {
-				column.ahp();
+				column.SetReadOnlyControlNull();
 			}
 
 			if (cbxValidatorControl.SelectedIndex > 0) {
-				column.C((string)cbxValidatorControl.SelectedItem);
+				column.ValidatorControl = (string)cbxValidatorControl.SelectedItem;
 			}
 			else {
-				column.ahr();
+				column.SetValidatorControlNull();
 			}
 		}
 	}

@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Web.UI.WebControls;
 using System.Globalization;
-using a;
 using App.Forms.Constants;
 using App.Forms.Templates;
 using Compatibility;
 using EventHandlers;
 using Helpers;
+using ListViewControls;
 
 using STR = Pellevio.BuilderEditorResources;
 
@@ -48,7 +48,7 @@ namespace ControlConfiguration
 		private ControlBinding	htmlAttViewerEditor;
 		private readonly Type		controlType;
 		private bool				hasChanges;
-		private readonly ControlDefinition	controlRow;
+		private readonly ConfigDatabase.ControlEntry	controlRow;
 		private PredefinedProperty[] builderPredefinedPropertyItems;
 		private System.Windows.Forms.Button btnHelp;
 		private System.Windows.Forms.Label label5;
@@ -64,7 +64,7 @@ namespace ControlConfiguration
 
 		private readonly bool	isValidationControl;
 
-		public ControlSettingsForm(ConfigurationForm parentConfigForm, ControlDefinition controlRow, Type controlType):base(parentConfigForm)
+		public ControlSettingsForm(ConfigurationForm parentConfigForm, ConfigDatabase.ControlEntry controlRow, Type controlType):base(parentConfigForm)
 		{
 			this.controlType = controlType;
 			// Loaded before InitializeComponent so the list is ready when the value combo boxes
@@ -95,32 +95,32 @@ namespace ControlConfiguration
 			this.LoadControlProperties();
 			
 			cbxAttValue.Items.AddRange(this.builderPredefinedPropertyItems);
-			this.txtControlId.Text = this.controlRow.ControlId;
+			this.txtControlId.Text = this.controlRow.FullName;
 			this.txtControlPropertyValue.Text = this.controlRow.ControlPropertyName;
 
 			this.isValidationControl = this.IsValidationControl(controlType);
 			// Clears the change flag that the TextChanged handlers set when the ID and property
 			// text boxes were filled just above.
 			this.SetWhenPropertiesChanged(false);
-			this.SetWhenHtmlAttChanged(false);
+			this.CloseDeferred = false;
 		}
 
 		/// <summary>
-		/// Builds one PredefinedProperty per ControlValues row, plus the two tokens
+		/// Builds one PredefinedProperty per Constant row, plus the two tokens
 		/// "[CONTROL_TO_VALIDATE]" and "[FIELDNAME]", sorted by ID. With 3 rows the array holds 5
 		/// entries.
 		/// </summary>
 		private PredefinedProperty[] LoadPredefinedProperties()
 		{
-			ControlValueRow row;
-			ControlValuesTable crow	= base.Global.ControlValues;
+			ConfigDatabase.ConstantEntry row;
+			ConfigDatabase.ConstantsDataTable crow	= base.GetRootSettings.Constant;
 			int count			= crow.Rows.Count;
 			PredefinedProperty[] predefProps
 				= new PredefinedProperty[count + 2];
 			string[] predefinedProperties = new string[count + 2];
 
 			for( int property = 0; property < count; property++)
-				predefinedProperties[property] = ((ControlValueRow) crow.Rows[property]).ControlsTableId;
+				predefinedProperties[property] = ((ConfigDatabase.ConstantEntry) crow.Rows[property]).Name;
 			// The two tokens fill the two extra slots so one sort orders them together with the
 			// table IDs.
 			predefinedProperties[count]		= "[CONTROL_TO_VALIDATE]";
@@ -142,9 +142,9 @@ namespace ControlConfiguration
 				{
 					// If a table ID equals one of the two tokens, that slot becomes the token's
 					// entry and the row is never looked up.
-					row = crow.FindByControlsTableId(predefinedProperties[property]);
+					row = crow.FindByName(predefinedProperties[property]);
 					predefProps[property]
-						= new PredefinedProperty(row.ControlsTableId,row.ControlsTableId,row.ExpressionType,new Type[]{},new Type[]{});
+						= new PredefinedProperty(row.Name,row.Name,row.IsExpression,new Type[]{},new Type[]{});
 				}
 			}
 			return predefProps;
@@ -176,8 +176,8 @@ namespace ControlConfiguration
 		/// </summary>
 		private void FillEditors(PropertyDescriptorCollection propList)
 		{
-			PropertyRow[] pcoll				= controlRow.GetPropertiesAsItems();
-			PropertyRow row;
+			ConfigDatabase.ConstantProperty[] pcoll	= controlRow.GetConstantPropertyRows();
+			ConfigDatabase.ConstantProperty row;
 			int attCount;
 			int size						= pcoll.Length;
 			string[] existingAtts			= new string[size];
@@ -204,13 +204,13 @@ namespace ControlConfiguration
 					else if(!row.IsExpressionStringNull())
 						displayText				= row.Expression;
 					
-					li.Tag						= new PropertyItem(name,displayText,displayText,row.ExpressionType,prop);
+					li.Tag						= new PropertyItem(name,displayText,displayText,row.IsExpression,prop);
 					li.Checked					= true;
 					this.SetListViewerItem(li);
 				}
 				controlItems[item]	= li;
 			}
-			this.listPropertiesViewer.SetItems(controlItems);
+			this.listPropertiesViewer.AddItems(controlItems);
 		}
 
 		/// <summary>
@@ -219,8 +219,8 @@ namespace ControlConfiguration
 		/// </summary>
 		private void LoadControlProperties()
 		{
-			AttributeRow[] col				= controlRow.GetHtmlAttAsItems();
-			AttributeRow row;
+			ConfigDatabase.ConstantAttribute[] col	= controlRow.GetHtmlAttAsItems();
+			ConfigDatabase.ConstantAttribute row;
 			PropertyItem cpitem;
 			ListViewItem item;
 			string valueToPresent;
@@ -236,13 +236,13 @@ namespace ControlConfiguration
 					valueToPresent			= row.AttributeValue;
 				else if(!row.IsAttributeExpressionValueNull())
 					valueToPresent			= row.AttributeExpressionValue;
-				cpitem						= new PropertyItem(row.AttributeName,valueToPresent,valueToPresent,row.ExpressionType,null);
+				cpitem						= new PropertyItem(row.AttributeName,valueToPresent,valueToPresent,row.IsExpression,null);
 				item.Tag					= cpitem;
 				listItems[findex]			= item;
 				this.SetListViewerItem(item);
 			}
-			this.listHtmlAttViewer.SetItems(listItems);
-			this.listHtmlAttViewer.AllowedOperations = HtmlAttributeListView.EditOperations.Add | HtmlAttributeListView.EditOperations.Remove;
+			this.listHtmlAttViewer.AddItems(listItems);
+			this.listHtmlAttViewer.UpdateButtons(HtmlAttributeListView.EditOperations.Add | HtmlAttributeListView.EditOperations.Remove);
 		}
 
 		/// <summary>
@@ -426,6 +426,7 @@ namespace ControlConfiguration
 			// listPropertiesViewer
 			// 
 			this.listPropertiesViewer.AllowSort = true;
+			this.listPropertiesViewer.CheckBoxes = true;
 			this.listPropertiesViewer.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.listPropertiesViewer.Name = "listPropertiesViewer";
 			this.listPropertiesViewer.Size = new System.Drawing.Size(490, 234);
@@ -487,8 +488,8 @@ namespace ControlConfiguration
 			this.listHtmlAttViewer.Name = "listHtmlAttViewer";
 			this.listHtmlAttViewer.Size = new System.Drawing.Size(490, 215);
 			this.listHtmlAttViewer.TabIndex = 4;
-			this.listHtmlAttViewer.AddItemClick += new System.EventHandler(this.btnAddHtmlAtt_Click);
-			this.listHtmlAttViewer.DeleteItemClick += new EventHandlers.CommandEventHandler(this.btnDeleteHtmlAtt_Click);
+			this.listHtmlAttViewer.AddAddRequestedHandler(new System.EventHandler(this.btnAddHtmlAtt_Click));
+			this.listHtmlAttViewer.AddRemoveRequestedHandler(new EventHandlers.CommandEventHandler(this.btnDeleteHtmlAtt_Click));
 			// 
 			// groupAttributeSettings
 			// 
@@ -592,16 +593,16 @@ namespace ControlConfiguration
 		/// </summary>
 		protected override void OnLoad(System.EventArgs e)
 		{
-			ListViewItem focus	= this.listPropertiesViewer.FirstCheckedItem;
+			ListViewItem focus	= this.listPropertiesViewer.SelectedItem;
 			if (focus != null)
 				focus.Selected = false;
-			focus				= this.listHtmlAttViewer.FirstCheckedItem;
+			focus				= this.listHtmlAttViewer.SelectedItem;
 			if (focus != null)
 				focus.Selected = false;
 			this.listHtmlAttViewer.EnsureFirst();
 			this.listPropertiesViewer.EnsureFirst();
-			this.listHtmlAttViewer.ChangedSelectedItem += new DataEventHandler(this.Viewer_ChangedSelectedItem);
-			this.listPropertiesViewer.ChangedSelectedItem += new DataEventHandler(this.Viewer_ChangedSelectedItem);
+			this.listHtmlAttViewer.AddCurrentItemChangedHandler(new DataEventHandler(this.Viewer_ChangedSelectedItem));
+			this.listPropertiesViewer.AddCurrentItemChangedHandler(new DataEventHandler(this.Viewer_ChangedSelectedItem));
 			// Validation controls have no bound property, so the field is disabled;
 			// IsValidControlProperty also lets them through.
 			this.txtControlPropertyValue.Enabled = !this.isValidationControl;
@@ -615,7 +616,7 @@ namespace ControlConfiguration
 		/// Uses whichever tab is active to pick the list and editors. Before the editors show the
 		/// new row, any unsaved edits are written back to the old row.
 		/// </summary>
-		private void Viewer_ChangedSelectedItem(object sender, ViewerChangedItemEvenArgs e)
+		private void Viewer_ChangedSelectedItem(object sender, SelectionChangedEventArgs e)
 		{
 			if (this.suspendEvent)
 				return;
@@ -626,8 +627,8 @@ namespace ControlConfiguration
 			switch(this.tabPagesControl.SelectedIndex)
 			{
 				case 0:
-					this.groupSettings.Enabled		= e.Selected;
-					if(e.Event == ControlEvent.ItemCheck)
+					this.groupSettings.Enabled		= e.IsChecked;
+					if(e.SourceEvent == ControlEvent.ItemCheck)
 						this.SetWhenPropertiesChanged(true);
 					buttonCreate					= true;
 					newViewerEditor					= this.propertyViewerEditor;
@@ -643,23 +644,23 @@ namespace ControlConfiguration
 				break;
 			}
 
-			if(e.NewViewerItem != e.OldViewerItem)
+			if(e.CurrentItem != e.LastItem)
 			{
 				// Edits are only written back to the old row when the binding has seen a change.
 				// This avoids overwriting the row with the editors' default text.
-				if (e.OldViewerItem != null && newViewerEditor.IsChanged())
+				if (e.LastItem != null && newViewerEditor.IsChanged())
 				{
-					this.SaveListViewer(e.OldViewerItem,newViewerEditor);
-					this.SetListViewerItem(e.OldViewerItem);
-					listTo.ResetDataChanges();
+					this.SaveListViewer(e.LastItem,newViewerEditor);
+					this.SetListViewerItem(e.LastItem);
+					newViewerEditor.ClearChanged();
 				}
 
 				// Refills the value list with the standard values of the newly selected property
 				// before the item is displayed, so DisplayItem can match its value.
 				if(buttonCreate)
-					this.cbxPropertyValue.SetControlType(((PropertyItem) e.NewViewerItem.Tag).GetPropertyDescriptor());
+					this.cbxPropertyValue.SetControlType(((PropertyItem) e.CurrentItem.Tag).GetPropertyDescriptor());
 
-				newViewerEditor.DisplayItem((PropertyItem) e.NewViewerItem.Tag);
+				newViewerEditor.DisplayItem((PropertyItem) e.CurrentItem.Tag);
 			}
 		}
 
@@ -681,11 +682,11 @@ namespace ControlConfiguration
 		/// <summary>
 		/// A whitespace check comes first. An ID equal to the current one without regard to case is
 		/// accepted, so only a change in case skips the duplicate lookup. Any other new ID must not
-		/// already exist in ControlValues.
+		/// already exist in the controls table.
 		/// </summary>
 		private bool IsValidId(string id)
 		{
-			string thisId					= this.controlRow.ControlId;
+			string thisId					= this.controlRow.FullName;
 			if(id.IndexOf(" ") > -1) 
 			{
 				MessageBox.Show(this,STR.GetString("MSG_WHITE_SPACES_NOT_ALLOWED"),STR.GetString("CAPTION_CONTROL_SETTINGS"),MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -696,7 +697,7 @@ namespace ControlConfiguration
 				return true;
 			else if(string.Compare(thisId,id,true,CultureInfo.InvariantCulture) != 0)
 			{
-				if(this.Global.ControlValues.FindByControlsTableId(id) != null)
+				if(this.GetRootSettings.Control.FindByFullName(id) != null)
 				{
 					MessageBox.Show(this,STR.GetString("MSG_ID_ALREADY_REGISTERED",new object[]{id}),STR.GetString("CAPTION_CONTROL_SETTINGS"),MessageBoxButtons.OK,MessageBoxIcon.Error);
 					return false;
@@ -769,8 +770,8 @@ namespace ControlConfiguration
 			Exception ex;
 			int err;
 			string name;
-			ControlValuesTable tableCol		= base.Global.ControlValues;
-			ControlValueRow row;
+			ConfigDatabase.ConstantsDataTable tableCol	= base.GetRootSettings.Constant;
+			ConfigDatabase.ConstantEntry row;
 
 			for(int item = 0; item < viewer.ItemCount; item++)
 			{
@@ -780,9 +781,9 @@ namespace ControlConfiguration
 					continue;
 				cpi							= (PropertyItem) itemm.Tag;
 				name						= cpi.DisplayName;
-				// A predefined ID is validated through the value of its ControlValues row, not the
+				// A predefined ID is validated through the value of its Constant row, not the
 				// ID text itself.
-				row							= tableCol.FindByControlsTableId(cpi.DisplayName);
+				row							= tableCol.FindByName(cpi.DisplayName);
 				if(row != null)
 					name					= row.Value;
 				err							= cpi.ValidateValue(out ex, name);
@@ -802,7 +803,7 @@ namespace ControlConfiguration
 				this.tabPagesControl.SelectedIndex	= index;
 				itemm.Selected			= true;
 				editors[err].Focus();
-				viewer.EnsureAt(item);
+				viewer.EnsureItemVisible(item);
 				return false;
 			}
 			return true;
@@ -829,7 +830,7 @@ namespace ControlConfiguration
 					this.txtAttName.Focus();
 					this.tabPagesControl.SelectedIndex	= 1;
 					item.Selected							= true;
-					this.listHtmlAttViewer.EnsureAt(findex);
+					this.listHtmlAttViewer.EnsureItemVisible(findex);
 					return false;
 				}
 				attNames.Add(name.ToLower(CultureInfo.InvariantCulture));
@@ -843,9 +844,9 @@ namespace ControlConfiguration
 		/// </summary>
 		private void SavePropertiesSettings()
 		{
-			PropertyRow rowAdded;
-			PropertyTable tableCol			= base.Global.Properties;
-			PropertyRow[] values			= this.controlRow.GetPropertiesAsItems();
+			ConfigDatabase.ConstantProperty rowAdded;
+			ConfigDatabase.PropertyTable tableCol	= base.GetRootSettings.Property;
+			ConfigDatabase.ConstantProperty[] values	= this.controlRow.GetConstantPropertyRows();
 			int size						= values.Length;
 			string[] existingIds			= new string[size];
 			for (int createValues=0;createValues<size;createValues++)
@@ -853,7 +854,7 @@ namespace ControlConfiguration
 			
 			PropertyItem controlProp;
 			ListViewItem item;
-			PropertyRow row;
+			ConfigDatabase.ConstantProperty row;
 			int index;
 			for( int item_index = 0; item_index < this.listPropertiesViewer.ItemCount; item_index ++)
 			{
@@ -872,20 +873,20 @@ namespace ControlConfiguration
 					this.SetPropertySetting(row,controlProp);
 					continue;
 				}
-				rowAdded						= (PropertyRow) this.Global.Properties.NewRow();
+				rowAdded						= (ConfigDatabase.ConstantProperty) this.GetRootSettings.Property.NewRow();
 				this.SetPropertySetting(rowAdded,controlProp);
 				tableCol.AddPropertyRow(rowAdded);
 			}
 		}
 
 		/// <summary>
-		/// A value that names a ControlValues row is stored as a link to that row. Any other text
+		/// A value that names a Constant row is stored as a link to that row. Any other text
 		/// is stored as the expression string, and the literal field is set to null.
 		/// </summary>
-		private void SetPropertySetting(PropertyRow modifedProperty, PropertyItem controlProperty)
+		private void SetPropertySetting(ConfigDatabase.ConstantProperty modifedProperty, PropertyItem controlProperty)
 		{
 			modifedProperty.PropertyName			= controlProperty.Name;
-			ControlValueRow cir						= this.Global.ControlValues.FindByControlsTableId(controlProperty.DisplayName);
+			ConfigDatabase.ConstantEntry cir			= this.GetRootSettings.Constant.FindByName(controlProperty.DisplayName);
 			if (cir != null)
 			{
 				modifedProperty.ControlValue		= cir;
@@ -896,7 +897,7 @@ namespace ControlConfiguration
 				modifedProperty.SetPropertyValueStringNull();
 				modifedProperty.Expression			= controlProperty.ValueToStore;
 			}
-			modifedProperty.ExpressionType			= controlProperty.IsExpression;
+			modifedProperty.IsExpression			= controlProperty.IsExpression;
 			modifedProperty.Control					= this.controlRow;
 		}
 
@@ -910,7 +911,7 @@ namespace ControlConfiguration
 		/// </summary>
 		private void SaveHtmlAtt()
 		{
-			AttributeRow[] values			= this.controlRow.GetHtmlAttAsItems();
+			ConfigDatabase.ConstantAttribute[] values	= this.controlRow.GetHtmlAttAsItems();
 			int size						= values.Length;
 			string[] existingValues			= new string[size];
 			bool[] processedBefore			= new bool[size];
@@ -921,7 +922,7 @@ namespace ControlConfiguration
 			}
 			PropertyItem controlProp;
 			ListViewItem attItem;
-			AttributeRow row;
+			ConfigDatabase.ConstantAttribute row;
 			int index;
 			for (int findex=0; findex < this.listHtmlAttViewer.ItemCount; findex++)
 			{
@@ -936,9 +937,9 @@ namespace ControlConfiguration
 				}
 				else
 				{
-					row							= (AttributeRow) base.Global.Attributes.NewRow();
+					row							= (ConfigDatabase.ConstantAttribute) base.GetRootSettings.Attribute.NewRow();
 					this.SetHtmlAtt(row, controlProp);
-					base.Global.Attributes.AddAttributeRow(row);
+					base.GetRootSettings.Attribute.AddAttributeRow(row);
 				}
 			}
 			for (int check=0;check<processedBefore.Length;check++)
@@ -946,10 +947,10 @@ namespace ControlConfiguration
 					values[check].Delete();
 		}
 
-		private void SetHtmlAtt(AttributeRow modifedProperty, PropertyItem controlProperty)
+		private void SetHtmlAtt(ConfigDatabase.ConstantAttribute modifedProperty, PropertyItem controlProperty)
 		{
 			modifedProperty.AttributeName					= controlProperty.Name;
-			ControlValueRow cir								= this.Global.ControlValues.FindByControlsTableId(controlProperty.DisplayName);
+			ConfigDatabase.ConstantEntry cir					= this.GetRootSettings.Constant.FindByName(controlProperty.DisplayName);
 			if (cir != null)
 			{
 				modifedProperty.ControlValue				= cir;
@@ -960,7 +961,7 @@ namespace ControlConfiguration
 				modifedProperty.SetAttributeValueNull();
 				modifedProperty.AttributeExpressionValue	= controlProperty.ValueToStore;
 			}
-			modifedProperty.ExpressionType					= controlProperty.IsExpression;
+			modifedProperty.IsExpression					= controlProperty.IsExpression;
 			modifedProperty.Control							= controlRow;
 		}
 		#endregion
@@ -974,14 +975,14 @@ namespace ControlConfiguration
 		/// </summary>
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
-			this.SetWhenHtmlAttChanged(false);
+			this.CloseDeferred = false;
 			// With nothing changed, leaving returns without writing anything.
 			if(!this.hasChanges)
 				return;
 			string controlIdValue				= this.txtControlId.Text.Trim();
 			if(!this.IsValidId(controlIdValue))
 			{
-				this.SetWhenHtmlAttChanged(true);
+				this.CloseDeferred = true;
 				this.txtControlId.Select(0,this.txtControlId.Text.Length);
 				this.txtControlId.Focus();
 				return;
@@ -990,57 +991,57 @@ namespace ControlConfiguration
 			string contorlPropertyValue			= this.txtControlPropertyValue.Text.Trim();
 			if(!this.IsValidControlProperty(contorlPropertyValue))
 			{
-				this.SetWhenHtmlAttChanged(true);
+				this.CloseDeferred = true;
 				this.txtControlPropertyValue.Select(0,this.txtControlPropertyValue.Text.Length);
 				this.txtControlPropertyValue.Focus();
 				return;
 			}
 			
 			//properties
-			ListViewItem focustItem				= this.listPropertiesViewer.FirstCheckedItem;
+			ListViewItem focustItem				= this.listPropertiesViewer.SelectedItem;
 			if(focustItem != null && this.propertyViewerEditor.IsChanged())
 			{
 				this.SaveListViewer(focustItem,this.propertyViewerEditor);
 				this.SetListViewerItem(focustItem);
-				this.listPropertiesViewer.ResetDataChanges();
+				this.propertyViewerEditor.ClearChanged();
 			}
 
 			//check for errors
 			if(!this.IsValidSubItem(this.listPropertiesViewer,this.propertyEditors,0))
 			{
-				this.SetWhenHtmlAttChanged(true);
+				this.CloseDeferred = true;
 				return;
 			}
 
 			//htmlAtt
-			focustItem							= this.listHtmlAttViewer.FirstCheckedItem;
+			focustItem							= this.listHtmlAttViewer.SelectedItem;
 			if(focustItem != null && this.htmlAttViewerEditor.IsChanged())
 			{
 				this.SaveListViewer(focustItem,this.htmlAttViewerEditor);
 				this.SetListViewerItem(focustItem);
-				this.listHtmlAttViewer.ResetDataChanges();
+				this.htmlAttViewerEditor.ClearChanged();
 			}
 			if(!this.IsValidSubItem(this.listHtmlAttViewer, this.htmlAttEditors, 1) || !this.IsHtmlAttNamesValid())
 			{
-				this.SetWhenHtmlAttChanged(true);
+				this.CloseDeferred = true;
 				return;
 			}
 			try
 			{
 				// AcceptChanges on the control row runs before the property and attribute saves,
 				// so a later RollbackChanges cannot restore the old ID or property name.
-				if(string.Compare(this.controlRow.ControlId,controlIdValue,false,CultureInfo.InvariantCulture) != 0 || string.Compare(this.controlRow.ControlPropertyName,contorlPropertyValue,false,CultureInfo.InvariantCulture) != 0)
+				if(string.Compare(this.controlRow.FullName,controlIdValue,false,CultureInfo.InvariantCulture) != 0 || string.Compare(this.controlRow.ControlPropertyName,contorlPropertyValue,false,CultureInfo.InvariantCulture) != 0)
 				{
-					this.controlRow.ControlId		= controlIdValue;
+					this.controlRow.FullName		= controlIdValue;
 					this.controlRow.ControlPropertyName		= contorlPropertyValue;
 					this.controlRow.AcceptChanges();
 				}
 				
 				this.SavePropertiesSettings();
 				this.SaveHtmlAtt();
-				this.Global.ControlValues.AcceptChanges();
-				this.Global.Properties.AcceptChanges();
-				this.Global.Attributes.AcceptChanges();
+				this.GetRootSettings.Constant.AcceptChanges();
+				this.GetRootSettings.Property.AcceptChanges();
+				this.GetRootSettings.Attribute.AcceptChanges();
 				this.SetWhenPropertiesChanged(false);
 			}
 			catch
@@ -1062,7 +1063,7 @@ namespace ControlConfiguration
 
 		private void btnDeleteHtmlAtt_Click(object sender, ItemActionEventArgs e)
 		{
-			ListViewItem itemToDelete	= this.listHtmlAttViewer.FirstCheckedItem;
+			ListViewItem itemToDelete	= this.listHtmlAttViewer.SelectedItem;
 			if (itemToDelete == null)
 				return;
 			int focusIndex = itemToDelete.Index;
@@ -1103,9 +1104,9 @@ namespace ControlConfiguration
 				this.btnOk.Enabled	= disableButtonOk;
 		}
 
-		protected override string GetHelpUrl()
+		protected override string HelpTopic
 		{
-			return "/UserGuide/Configuration/ControlSettings.html";
+			get { return "/UserGuide/Configuration/ControlSettings.html"; }
 		}
 
 		private void btnHelp_Click(object sender, EventArgs e)
@@ -1128,8 +1129,8 @@ namespace ControlConfiguration
 		private void RollbackChanges(bool closingForm)
 		{
 			this.controlRow.RejectChanges();
-			this.Global.Properties.RejectChanges();
-			this.Global.Attributes.RejectChanges();
+			this.GetRootSettings.Property.RejectChanges();
+			this.GetRootSettings.Attribute.RejectChanges();
 			if (closingForm)
 				this.SetWhenPropertiesChanged (false);
 		}
@@ -1147,7 +1148,7 @@ namespace ControlConfiguration
 						this.btnOk_Click(null,EventArgs.Empty);
 						break;
 					case DialogResult.Cancel:
-						this.SetWhenHtmlAttChanged(true);
+						this.CloseDeferred = true;
 						break;
 				}
 			}

@@ -137,6 +137,19 @@ namespace ListViewControls
         }
 
         /// <summary>
+        /// Sets whether the items are kept sorted by the clicked column, or stay in the order they
+        /// were added.
+        /// </summary>
+        public bool AllowSort
+        {
+            set
+            {
+                this.ListView.ListViewItemSorter = value ? this.comparer : null;
+                this.ListView.Sorting = value ? SortOrder.Ascending : SortOrder.None;
+            }
+        }
+
+        /// <summary>
         /// Gets the number of items in the control.
         /// </summary>
         public int ItemCount
@@ -400,6 +413,15 @@ namespace ListViewControls
         {
             // The index must be within 0..ItemCount-1.
             this.ListView.EnsureVisible(index);
+        }
+
+        /// <summary>
+        /// Scrolls the first item into view, if there is one.
+        /// </summary>
+        public void EnsureFirst()
+        {
+            if (this.ItemCount > 0)
+                this.EnsureItemVisible(0);
         }
 
         public void SelectItemByText(string key)

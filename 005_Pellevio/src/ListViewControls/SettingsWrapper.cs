@@ -57,16 +57,16 @@ namespace ListViewControls
         public Pellevio.BuilderEditor.IIndexedDictionary BuildControlMap()
         {
             Pellevio.BuilderEditor.IndexedDictionary list = new Pellevio.BuilderEditor.IndexedDictionary();
-            foreach (ConfigDatabase.AssemblyEntry assemblyInfo in this.configuration.Assemblies.Rows)
+            foreach (ConfigDatabase.AssemblyEntry assemblyInfo in this.configuration.Assembly.Rows)
             {
-                ConfigDatabase.ControlEntry[] types = assemblyInfo.GetControlEntries();
+                ConfigDatabase.ControlEntry[] types = assemblyInfo.GetControlRows();
                 // Assemblies with no control entries are skipped without being loaded.
                 if (types.Length == 0)
                     continue;
 
                 // Attempt to load this assembly.
                 bool isLoaded;
-                Assembly loadedAssembly = AssemblyLoader.Load(assemblyInfo.Location, assemblyInfo.Name, out isLoaded);
+                Assembly loadedAssembly = AssemblyLoader.LoadAssembly(assemblyInfo.CodeBase, assemblyInfo.FullName, out isLoaded);
 
                 //Get the base class
                 Type baseValidator = loadedAssembly.GetType("System.Web.UI.WebControls.BaseValidator");
@@ -95,7 +95,7 @@ namespace ListViewControls
                             // Notify the user if we cannot load the type. 
                             MessageBox.Show(Pellevio.BuilderEditorResources.GetString(
                                 "MSG_TYPE_NOT_LOADED_FROM_ASSEMBLY",
-                                new object[] { fullName, assemblyInfo.Name, assemblyInfo.Location, ex.Message }),
+                                new object[] { fullName, assemblyInfo.FullName, assemblyInfo.CodeBase, ex.Message }),
                                 Pellevio.BuilderEditorResources.GetString("CAPTION_BUILDEREDITOR_CONFIGURATION"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
@@ -113,7 +113,7 @@ namespace ListViewControls
                     }
 
                     // Add the found assembly with the valid extracted Type and information from the XML Config File.
-                    list.Add(item.ControlId, new ControlInfo(item.ControlId, controlType, controlType.IsSubclassOf(baseValidator), item.EditProperty));
+                    list.Add(item.FullName, new ControlInfo(item.FullName, controlType, controlType.IsSubclassOf(baseValidator), item.ControlPropertyName));
                 }
             }
             return list;
@@ -121,7 +121,7 @@ namespace ListViewControls
 
         public ControlSet GetControlSet(string controlId)
         {
-            ConfigDatabase.ControlDetailRow control = this.configuration.ControlDetails.FindByControlId(controlId);
+            ConfigDatabase.ControlDetailRow control = this.configuration.Mapping.FindByTypeName(controlId);
             // An unknown control id yields a set with all four controls null.
             if (control == null)
                 return ControlSet.Empty;
@@ -193,13 +193,13 @@ namespace ListViewControls
         }
 
         /// <summary>
-        /// One definition per FormatTemplates row, in table order.
+        /// One definition per FormatTemplate row, in table order.
         /// </summary>
         public ValidatorDefinition[] GetValidatorDefinitions()
         {
 
             // Get the information from the BE Configuration File.
-            ConfigDatabase.FormatTemplateDataTable fields = this.configuration.FormatTemplates;
+            ConfigDatabase.FormatTemplatesDataTable fields = this.configuration.FormatTemplate;
 
             // Create an array list to hold our information.
             ArrayList list = new ArrayList();
@@ -212,15 +212,15 @@ namespace ListViewControls
                 requiredField = string.Empty;
 
                 // Required field enabled and no external control used.
-                if (!field.UseExternalControl && field.RequiredFieldEnabled)
+                if (!field.UseExternalControl && field.GenerateRequiredFieldText)
                 {
-                    // A RequiredStyle of style="color:red" gives <span style="color:red">*</span>.
+                    // A RequiredFieldAttributes of style="color:red" gives <span style="color:red">*</span>.
                     // Without a style the result is <span >*</span>.
-                    if (field.IsRequiredStyleNull() == false)
+                    if (field.IsRequiredFieldAttributesNull() == false)
                     {
                         // Format a span to set particular span information.
-                        // The XML Config param "RequiredStyle" = sets the style information.
-                        requiredField = string.Format("<span {0}>*</span>", field.RequiredStyle);
+                        // The XML Config param "RequiredFieldAttributes" = sets the style information.
+                        requiredField = string.Format("<span {0}>*</span>", field.RequiredFieldAttributes);
                     }
                     else
                     {
@@ -230,12 +230,12 @@ namespace ListViewControls
                 }
                 // Add the Column information.
                 ValidatorDefinition column = new ValidatorDefinition(
-                    field.Id,
-                    field.IsTableNull() ? string.Empty : field.Table,
-                    field.IsRowNull() ? string.Empty : field.Row,
-                    field.IsColumnTitleNull() ? string.Empty : field.ColumnTitle,
-                    field.IsColumnEditControlNull() ? string.Empty : field.ColumnEditControl,
-                    field.IsColumnValidatorNull() ? string.Empty : field.ColumnValidator,
+                    field.ID,
+                    field.IsTableAttributesNull() ? string.Empty : field.TableAttributes,
+                    field.IsRowAttributesNull() ? string.Empty : field.RowAttributes,
+                    field.IsTitleAttributesNull() ? string.Empty : field.TitleAttributes,
+                    field.IsControlAttributesNull() ? string.Empty : field.ControlAttributes,
+                    field.IsValidatorAttributesNull() ? string.Empty : field.ValidatorAttributes,
                     requiredField                                                       // Required Field
                     );
 
@@ -257,14 +257,14 @@ namespace ListViewControls
         {
             // HybridDictionary.Add throws on a duplicate or null key, so constant names must be
             // unique and present.
-            int count = this.configuration.Constants.Count;
+            int count = this.configuration.Constant.Count;
 
             // Initialize a hybrid collection with a known number of items, 
             // much like an initial buffer size for efficiency. 
             HybridDictionary list = new HybridDictionary(count);
 
             // Iterate each entry in the XML file and stuff it in the dictionary.
-            foreach (ConfigDatabase.ConstantEntry entry in this.configuration.Constants)
+            foreach (ConfigDatabase.ConstantEntry entry in this.configuration.Constant)
             {
                 // Add to table
                 list.Add(entry.Name, entry.Value);

@@ -14,6 +14,7 @@ using Components;
 using ControlConfiguration;
 using EventHandlers;
 using Helpers;
+using ListViewControls;
 using Pellevio;
 
 namespace App.Forms.Constants
@@ -142,13 +143,13 @@ namespace App.Forms.Constants
 
 			tabSheetControl.SuspendLayout();
 
-			this.assembliesViewer.ConfigureViewer(assemblyColumns);
-			this.controlsViewer.ConfigureViewer(controlColumns);
-			this.constantsViewer.ConfigureViewer(constantColumns);
-			this.mappingsViewer.ConfigureViewer(mappingColumns);
-			this.formatTemplatesViewer.ConfigureViewer(formatTemplateColumns);
+			this.assembliesViewer.SetColumns(assemblyColumns);
+			this.controlsViewer.SetColumns(controlColumns);
+			this.constantsViewer.SetColumns(constantColumns);
+			this.mappingsViewer.SetColumns(mappingColumns);
+			this.formatTemplatesViewer.SetColumns(formatTemplateColumns);
 			
-			this.assembliesViewer.ConfigureAction(HtmlAttributeListView.EditOperations.Edit);
+			this.assembliesViewer.UpdateButtons(HtmlAttributeListView.EditOperations.Edit);
 			
 			// After configuration no changes reside and need to be accepted.
 			this.configStore.AcceptChanges();
@@ -306,7 +307,7 @@ namespace App.Forms.Constants
 		{
 			// CancelClose is checked so the prompt is not shown again once a save failure or a
 			// check has already asked to keep the dialog open.
-			if (this.isDirty && !this.CancelClose)
+			if (this.isDirty && !this.CloseDeferred)
 			{
 				DialogResult result = MessageBox.Show(
 					this, 
@@ -323,7 +324,7 @@ namespace App.Forms.Constants
 						this.btnOk_Click(null, EventArgs.Empty);
 						break;
 					case DialogResult.Cancel:
-						this.CancelClose = true;
+						this.CloseDeferred = true;
 						break;
 				}
 			}
@@ -463,12 +464,11 @@ namespace App.Forms.Constants
 			// 
 			// assembliesViewer
 			// 
-			this.assembliesViewer.AllowDeleting = false;
 			this.assembliesViewer.Location = new System.Drawing.Point(9, 46);
 			this.assembliesViewer.Name = "assembliesViewer";
 			this.assembliesViewer.Size = new System.Drawing.Size(488, 240);
 			this.assembliesViewer.TabIndex = 5;
-			this.assembliesViewer.ClickingAction += new CommandEventHandler(this.AssembliesViewer_ClickingAction);
+			this.assembliesViewer.AddSettingsRequestedHandler(new CommandEventHandler(this.AssembliesViewer_ClickingAction));
 			// 
 			// label4
 			// 
@@ -526,14 +526,13 @@ namespace App.Forms.Constants
 			// 
 			// controlsViewer
 			// 
-			this.controlsViewer.AllowDeleting = false;
 			this.controlsViewer.Location = new System.Drawing.Point(9, 46);
 			this.controlsViewer.Name = "controlsViewer";
 			this.controlsViewer.Size = new System.Drawing.Size(488, 240);
 			this.controlsViewer.TabIndex = 5;
-			this.controlsViewer.AddingAction += new EventHandler(this.ControlsViewer_AddingAction);
-			this.controlsViewer.ClickingAction += new CommandEventHandler(this.ControlsViewer_ClickingAction);
-			this.controlsViewer.DeletingAction += new CommandEventHandler(this.ControlsViewer_DeletingAction);
+			this.controlsViewer.AddAddRequestedHandler(new EventHandler(this.ControlsViewer_AddingAction));
+			this.controlsViewer.AddSettingsRequestedHandler(new CommandEventHandler(this.ControlsViewer_ClickingAction));
+			this.controlsViewer.AddRemoveRequestedHandler(new CommandEventHandler(this.ControlsViewer_DeletingAction));
 			// 
 			// tabConstants
 			// 
@@ -557,14 +556,13 @@ namespace App.Forms.Constants
 			// 
 			// constantsViewer
 			// 
-			this.constantsViewer.AllowDeleting = false;
 			this.constantsViewer.Location = new Point(9, 46);
 			this.constantsViewer.Name = "constantsViewer";
 			this.constantsViewer.Size = new Size(488, 240);
 			this.constantsViewer.TabIndex = 35;
-			this.constantsViewer.AddingAction += new EventHandler(this.Constant_AddingAction);
-			this.constantsViewer.ClickingAction += new CommandEventHandler(this.Constant_ClickingAction);
-			this.constantsViewer.DeletingAction += new CommandEventHandler(this.Constant_DeletingAction);
+			this.constantsViewer.AddAddRequestedHandler(new EventHandler(this.Constant_AddingAction));
+			this.constantsViewer.AddSettingsRequestedHandler(new CommandEventHandler(this.Constant_ClickingAction));
+			this.constantsViewer.AddRemoveRequestedHandler(new CommandEventHandler(this.Constant_DeletingAction));
 			// 
 			// label10
 			// 
@@ -622,14 +620,13 @@ namespace App.Forms.Constants
 			// 
 			// mappingsViewer
 			// 
-			this.mappingsViewer.AllowDeleting = false;
 			this.mappingsViewer.Location = new Point(9, 46);
 			this.mappingsViewer.Name = "mappingsViewer";
 			this.mappingsViewer.Size = new Size(488, 240);
 			this.mappingsViewer.TabIndex = 5;
-			this.mappingsViewer.AddingAction += new EventHandler(this.MappingsViewer_AddingAction);
-			this.mappingsViewer.ClickingAction += new CommandEventHandler(this.MappingsViewer_ClickingAction);
-			this.mappingsViewer.DeletingAction += new CommandEventHandler(this.MappingsViewer_DeletingAction);
+			this.mappingsViewer.AddAddRequestedHandler(new EventHandler(this.MappingsViewer_AddingAction));
+			this.mappingsViewer.AddSettingsRequestedHandler(new CommandEventHandler(this.MappingsViewer_ClickingAction));
+			this.mappingsViewer.AddRemoveRequestedHandler(new CommandEventHandler(this.MappingsViewer_DeletingAction));
 			// 
 			// tabFormatTemplates
 			// 
@@ -671,14 +668,13 @@ namespace App.Forms.Constants
 			// 
 			// formatTemplatesViewer
 			// 
-			this.formatTemplatesViewer.AllowDeleting = false;
 			this.formatTemplatesViewer.Location = new Point(9, 46);
 			this.formatTemplatesViewer.Name = "formatTemplatesViewer";
 			this.formatTemplatesViewer.Size = new Size(488, 240);
 			this.formatTemplatesViewer.TabIndex = 5;
-			this.formatTemplatesViewer.AddingAction += new EventHandler(this.FormatTemplatesViewer_AddingAction);
-			this.formatTemplatesViewer.ClickingAction += new CommandEventHandler(this.FormatTemplatesViewer_ClickingAction);
-			this.formatTemplatesViewer.DeletingAction += new CommandEventHandler(this.FormatTemplatesViewer_DeletingAction);
+			this.formatTemplatesViewer.AddAddRequestedHandler(new EventHandler(this.FormatTemplatesViewer_AddingAction));
+			this.formatTemplatesViewer.AddSettingsRequestedHandler(new CommandEventHandler(this.FormatTemplatesViewer_ClickingAction));
+			this.formatTemplatesViewer.AddRemoveRequestedHandler(new CommandEventHandler(this.FormatTemplatesViewer_DeletingAction));
 			// 
 			// BuilderEditorConfigForm
 			// 
@@ -774,12 +770,12 @@ namespace App.Forms.Constants
 		private void MappingsViewer_ClickingAction(object sender, ItemActionEventArgs e)
 		{
 			ConfigDatabase.ControlDetailRow mapping = 
-				this.configStore.Mapping.FindByTypeName(e.RowSelected.Text);
+				this.configStore.Mapping.FindByTypeName(e.Item.Text);
 
 			this.EditMapping(mapping.TypeName);
 
 			// Checks if there is only one element.
-			if (null == this.mappingsViewer.SelectedRow) this.mappingsViewer.SelectRow(mapping.TypeName);
+			if (null == this.mappingsViewer.SelectedItem) this.mappingsViewer.SelectItemByText(mapping.TypeName);
 		}
 
 		/// <summary>
@@ -797,7 +793,7 @@ namespace App.Forms.Constants
 			if (result == DialogResult.Yes)
 			{
 				this.configStore.Mapping.Rows.Remove(
-					this.configStore.Mapping.FindByTypeName(this.mappingsViewer.SelectedRow.SubItems[0].Text));
+					this.configStore.Mapping.FindByTypeName(this.mappingsViewer.SelectedItem.SubItems[0].Text));
 
 				this.tabSheetControl_SelectedIndexChanged(null, EventArgs.Empty);
 			}
@@ -813,7 +809,7 @@ namespace App.Forms.Constants
 		private void AssembliesViewer_ClickingAction(object sender, ItemActionEventArgs e)
 		{
 			DataRow[] rows = this.configStore.Assembly.Select(
-				string.Format("FullName = '{0}'", e.RowSelected.Text.Replace("'", "''")));
+				string.Format("FullName = '{0}'", e.Item.Text.Replace("'", "''")));
 			// Assumes the clicked name exists in the table; rows[0] throws when the filter matches
 			// nothing.
 			ConfigDatabase.AssemblyEntry assembly = (ConfigDatabase.AssemblyEntry)rows[0];
@@ -824,7 +820,7 @@ namespace App.Forms.Constants
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{
 				this.tabSheetControl_SelectedIndexChanged(null, EventArgs.Empty);
-				this.assembliesViewer.SelectRow(assembly.FullName);
+				this.assembliesViewer.SelectItemByText(assembly.FullName);
 			}
 		}
 
@@ -856,12 +852,12 @@ namespace App.Forms.Constants
 		private void FormatTemplatesViewer_ClickingAction(object sender, ItemActionEventArgs e)
 		{
 			ConfigDatabase.FormatTemplateEntry template = 
-				this.configStore.FormatTemplate.FindByID(e.RowSelected.Text);
+				this.configStore.FormatTemplate.FindByID(e.Item.Text);
 
 			this.EditFormatTemplate(template.ID);
 
 			// Checks if there is only one element.
-			if (null == this.formatTemplatesViewer.SelectedRow) this.formatTemplatesViewer.SelectRow(template.ID);
+			if (null == this.formatTemplatesViewer.SelectedItem) this.formatTemplatesViewer.SelectItemByText(template.ID);
 		}
 
 		/// <summary>
@@ -879,7 +875,7 @@ namespace App.Forms.Constants
 			if (result == DialogResult.Yes)
 			{
 				this.configStore.FormatTemplate.Rows.Remove(
-					this.configStore.FormatTemplate.FindByID(this.formatTemplatesViewer.SelectedRow.SubItems[0].Text));
+					this.configStore.FormatTemplate.FindByID(this.formatTemplatesViewer.SelectedItem.SubItems[0].Text));
 
 				this.tabSheetControl_SelectedIndexChanged(null, EventArgs.Empty);
 			}
@@ -919,12 +915,12 @@ namespace App.Forms.Constants
 		private void Constant_ClickingAction(object sender, ItemActionEventArgs e)
 		{
 			ConfigDatabase.ConstantEntry constant = 
-				this.configStore.Constant.FindByName(e.RowSelected.Text);
+				this.configStore.Constant.FindByName(e.Item.Text);
 			
 			this.EditConstant(constant);
 			
 			// Checks if there is only one element.
-			if (null == this.constantsViewer.SelectedRow) this.constantsViewer.SelectRow(constant.Name);
+			if (null == this.constantsViewer.SelectedItem) this.constantsViewer.SelectItemByText(constant.Name);
 		}
 
 		/// <summary>
@@ -933,7 +929,7 @@ namespace App.Forms.Constants
 		private void Constant_DeletingAction(object sender, ItemActionEventArgs e)
 		{
 			ConfigDatabase.ConstantEntry constant = 
-				this.configStore.Constant.FindByName(this.constantsViewer.SelectedRow.SubItems[0].Text);
+				this.configStore.Constant.FindByName(this.constantsViewer.SelectedItem.SubItems[0].Text);
 
 			ConfigDatabase.ConstantProperty[] properties = constant.GetPropertyRows();
 			ConfigDatabase.ConstantAttribute[] attributes = constant.GetAttributeRows();
@@ -1050,7 +1046,7 @@ namespace App.Forms.Constants
 		{
 			// Rows are rebuilt from the whole table each time, so any selection is lost; callers
 			// reselect the row by its key afterwards.
-			viewer.ClearRows();
+			viewer.ClearItems();
 
 			int count = table.Rows.Count;
 			ListViewItem[] items = new ListViewItem[count];
@@ -1085,7 +1081,7 @@ namespace App.Forms.Constants
 				}
 			}
 
-			viewer.AddRows(items);
+			viewer.AddItems(items);
 			// Clearing the flag only after AddRows means a failed load leaves the tab marked for
 			// reload.
 			this.viewersWithChangesPending[index] = false;
@@ -1126,9 +1122,9 @@ namespace App.Forms.Constants
 					// table references.
 					this.plugins = new PluginDescriptor[]
 					{
-						new PluginDescriptor(typeof(AssemblySelectionPage), new object[] { this.configStore.Assembly }),
-						new PluginDescriptor(typeof(TypeSelectionPage), new object[0]),
-						new PluginDescriptor(typeof(ControlSelectionPage), new object[] { this.configStore.Control })
+						new PluginDescriptor(typeof(AssemblyPickPage), new object[] { this.configStore.Assembly }),
+						new PluginDescriptor(typeof(ControlListPage), new object[0]),
+						new PluginDescriptor(typeof(ControlIdPage), new object[] { this.configStore.Control })
 					};
 				}
 				return this.plugins;
@@ -1142,7 +1138,7 @@ namespace App.Forms.Constants
 		{
 			// The last wizard page returns the chosen assembly at [0] and a collection of control
 			// names per type at [1]; the index follows the three pages of Plugins.
-			object[] result = e.Wizard.GetPage(this.plugins.Length - 1).GetResult();
+			object[] result = e.Wizard.GetPage(this.plugins.Length - 1).ReadRow();
 			Assembly assembly = (Assembly)result[0];
 			NameValueCollection controlTypes = (NameValueCollection)result[1];
 
@@ -1177,7 +1173,7 @@ namespace App.Forms.Constants
 				// again.
 				this.configStore.Control.RejectChanges();
 				this.configStore.Assembly.RejectChanges();
-				e.Wizard.KeepOpen = true;
+				e.Wizard.ClosePending = true;
 				MessageBox.Show(
 					this,
 					BuilderEditorResources.GetString("MSG_COMMIT_ADD_CONTROL_WIZARD_EXCEPTION", new object[] { ex.Message }),
@@ -1192,8 +1188,8 @@ namespace App.Forms.Constants
 		/// </summary>
 		private void ControlsViewer_AddingAction(object sender, EventArgs e)
 		{
-			AddControlWizard wizard = new AddControlWizard(this.Plugins);
-			wizard.Finished += new ItemEventHandler(this.AddControlWizard_Finished);
+			WizardForm wizard = new WizardForm(this.Plugins);
+			wizard.AddFinished(new ItemEventHandler(this.AddControlWizard_Finished));
 			wizard.HelpService = this.GetHelpService();
 
 			if (wizard.ShowDialog() == DialogResult.OK)
@@ -1207,7 +1203,7 @@ namespace App.Forms.Constants
 		/// </summary>
 		private void ControlsViewer_ClickingAction(object sender, ItemActionEventArgs e)
 		{
-			ConfigDatabase.ControlEntry control = this.configStore.Control.FindByFullName(e.RowSelected.Text);
+			ConfigDatabase.ControlEntry control = this.configStore.Control.FindByFullName(e.Item.Text);
 			ConfigDatabase.AssemblyEntry assemblyRow = control.AssemblyRow;
 			Assembly assembly;
 			bool loadedFromCodeBase;
@@ -1215,7 +1211,7 @@ namespace App.Forms.Constants
 
 			try
 			{
-				assembly = Utility.LoadAssembly(assemblyRow.CodeBase, assemblyRow.FullName, out loadedFromCodeBase);
+				assembly = AssemblyLoader.LoadAssembly(assemblyRow.CodeBase, assemblyRow.FullName, out loadedFromCodeBase);
 			}
 			catch (System.Exception ex)
 			{
@@ -1258,7 +1254,7 @@ namespace App.Forms.Constants
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{
 				this.tabSheetControl_SelectedIndexChanged(null, EventArgs.Empty);
-				this.controlsViewer.SelectRow(control.FullName);
+				this.controlsViewer.SelectItemByText(control.FullName);
 			}
 			else if (!wasDirty && this.isDirty)
 			{
@@ -1271,7 +1267,7 @@ namespace App.Forms.Constants
 		/// </summary>
 		private void ControlsViewer_DeletingAction(object sender, ItemActionEventArgs e)
 		{
-			ListViewItem item = this.controlsViewer.SelectedRow;
+			ListViewItem item = this.controlsViewer.SelectedItem;
 
 			DialogResult result = MessageBox.Show(
 				this,
@@ -1309,18 +1305,20 @@ namespace App.Forms.Constants
 					// Delete the assembly when the control was its only one.
 					if (deleteAssembly) assembly.Delete();
 
-					// Accepting removes deleted rows from the tables. The assembly table is
-					// accepted or rejected neither here nor in the catch block.
+					// Accepting removes deleted rows from the tables, the assembly's among them,
+					// so that no list meets a deleted row.
 					this.configStore.Mapping.AcceptChanges();
 					this.configStore.Control.AcceptChanges();
+					this.configStore.Assembly.AcceptChanges();
 					this.tabSheetControl_SelectedIndexChanged(null, EventArgs.Empty);
 				}
 				catch (System.Exception ex)
 				{
-					// On failure both tables go back to their last accepted state, which undoes
-					// the nulled mappings and the delete together.
+					// On failure the tables go back to their last accepted state, which undoes
+					// the nulled mappings and the deletes together.
 					this.configStore.Mapping.RejectChanges();
 					this.configStore.Control.RejectChanges();
+					this.configStore.Assembly.RejectChanges();
 					MessageBox.Show(
 						this,
 						BuilderEditorResources.GetString("MSG_SAVE_EXCEPTION", new object[] { ex.Message }),
@@ -1344,7 +1342,7 @@ namespace App.Forms.Constants
 			// dialog stays open on the Controls tab with that control selected.
 			if (!this.CheckControlsDefined())
 			{
-				this.CancelClose = true;
+				this.CloseDeferred = true;
 			}
 			else if (this.isDirty)
 			{
@@ -1357,7 +1355,7 @@ namespace App.Forms.Constants
 				}
 				catch (System.Exception ex)
 				{
-					this.CancelClose = true;
+					this.CloseDeferred = true;
 					// The original exception is kept as the inner exception, and CancelClose is
 					// set before throwing so the dialog does not close.
 					throw new System.Exception(BuilderEditorResources.GetString("EX_CONFIGURATION_FILE_NOT_SAVED", new object[] { ex.Message }), ex);
@@ -1379,14 +1377,14 @@ namespace App.Forms.Constants
 
 			string controlNameToSelect = string.Empty;
 
-			foreach (ControlInfo control in ((IDictionary)this.Settings.Controls).Values)
+			foreach (ControlInfo control in ((IDictionary)this.Settings.BuildControlMap()).Values)
 			{
-				if (!control.IsValueOptional && StringHelper.IsNullOrBlank(control.ValueProperty))
+				if (!control.IsBaseValidatorSubclass() && StringHelper.IsNullOrBlank(control.EditProperty))
 				{
 					// Only the first offending control is remembered, for selection after the
 					// message.
-					if (controlNameToSelect == string.Empty) controlNameToSelect = control.Name;
-					wrongControlsName.Add(" * " + control.Name);
+					if (controlNameToSelect == string.Empty) controlNameToSelect = control.ControlId;
+					wrongControlsName.Add(" * " + control.ControlId);
 				}
 			}
 
@@ -1406,14 +1404,14 @@ namespace App.Forms.Constants
 				MessageBoxIcon.Information);
 
 			this.tabSheetControl.SelectedIndex = (int)ConfigTab.Control;
-			this.controlsViewer.SelectRow(controlNameToSelect);
+			this.controlsViewer.SelectItemByText(controlNameToSelect);
 			return false;
 		}
 
 		/// <summary>
 		/// Help page of the selected tab.
 		/// </summary>
-		protected override string GetHelpUrl
+		protected override string HelpTopic
 		{
 			get
 			{
@@ -1473,12 +1471,20 @@ namespace App.Forms.Constants
 		/// <summary>
 		/// Configuration data being edited.
 		/// </summary>
-		public override ConfigDatabase GetRepository
+		public override ConfigDatabase GetRootSettings
 		{
 			get
 			{
 				return this.configStore;
 			}
+		}
+
+		/// <summary>
+		/// The configuration cannot be saved when its file is read-only.
+		/// </summary>
+		protected override bool IsReadOnly()
+		{
+			return (System.IO.File.GetAttributes(this.configurationPath) & System.IO.FileAttributes.ReadOnly) != 0;
 		}
 
 		/// <summary>

@@ -46,7 +46,7 @@ namespace App.Forms.Constants
             this.components = null;
             this.InitializeComponent();
             this.parentForm = parentConfigForm;
-            this.txtConstantId.Text = rowToEdit.ConstantId;
+            this.txtConstantId.Text = rowToEdit.Name;
             this.txtValue.Text = rowToEdit.Value;
             this.checkIsExpression.Checked = rowToEdit.IsExpression;
             this.editedRow = rowToEdit;
@@ -63,21 +63,21 @@ namespace App.Forms.Constants
         }
 
         /// <summary>
-        /// Nothing is written unless a field changed since the dialog opened. SetKeepOpen(true) on
+        /// Nothing is written unless a field changed since the dialog opened. CloseDeferred on
         /// a duplicate ID or a failed save keeps the dialog up so the user can correct the input.
         /// </summary>
         private void OnOkClick(object sender, EventArgs e)
         {
-            this.SetKeepOpen(false);
+            this.CloseDeferred = false;
             if (this.isDirty)
             {
-                ConfigDatabase.ConstantsDataTable table = this.parentForm.Config.Constants;
+                ConfigDatabase.ConstantsDataTable table = this.parentForm.GetRootSettings.Constant;
                 // The duplicate check runs before any row is touched, so a rejected ID leaves the
                 // dataset unchanged.
                 if (!this.IsConstantIdAvailable(table))
                 {
-                    this.SetKeepOpen(true);
-                    this.SelectControl(this.txtConstantId);
+                    this.CloseDeferred = true;
+                    this.SelectAllAndFocus(this.txtConstantId);
                     MessageBox.Show(this, Pellevio.BuilderEditorResources.GetString("MSG_ID_ALREADY_REGISTERED", new object[] { this.txtConstantId.Text.Trim() }), Pellevio.BuilderEditorResources.GetString("CAPTION_CONSTANT"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else
@@ -96,11 +96,11 @@ namespace App.Forms.Constants
                                 // Linked attribute and property rows follow their constant's
                                 // expression flag, so they are updated only when the flag actually
                                 // changed.
-                                foreach (ConfigDatabase.ConstantAttribute attribute in this.editedRow.GetConstantAttributes())
+                                foreach (ConfigDatabase.ConstantAttribute attribute in this.editedRow.GetAttributeRows())
                                 {
                                     attribute.IsExpression = isExpression;
                                 }
-                                foreach (ConfigDatabase.ConstantProperty property in this.editedRow.GetConstantProperties())
+                                foreach (ConfigDatabase.ConstantProperty property in this.editedRow.GetPropertyRows())
                                 {
                                     property.IsExpression = isExpression;
                                 }
@@ -115,17 +115,17 @@ namespace App.Forms.Constants
                         // The constant table and both linked tables are committed together,
                         // because an edit can change rows in all three.
                         table.AcceptChanges();
-                        this.parentForm.Config.ConstantAttributes.AcceptChanges();
-                        this.parentForm.Config.ConstantProperties.AcceptChanges();
+                        this.parentForm.GetRootSettings.Attribute.AcceptChanges();
+                        this.parentForm.GetRootSettings.Property.AcceptChanges();
                     }
                     catch (Exception exception)
                     {
                         // All three tables are rolled back together so a partial save never leaves
                         // linked rows out of step with their constant.
-                        this.SetKeepOpen(true);
+                        this.CloseDeferred = true;
                         table.RejectChanges();
-                        this.parentForm.Config.ConstantAttributes.RejectChanges();
-                        this.parentForm.Config.ConstantProperties.RejectChanges();
+                        this.parentForm.GetRootSettings.Attribute.RejectChanges();
+                        this.parentForm.GetRootSettings.Property.RejectChanges();
                         MessageBox.Show(this, Pellevio.BuilderEditorResources.GetString("MSG_SAVE_EXCEPTION", new object[] { exception.Message }), Pellevio.BuilderEditorResources.GetString("CAPTION_CONSTANT"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
                 }
@@ -242,7 +242,7 @@ namespace App.Forms.Constants
 
         private void CopyToRow(ConfigDatabase.ConstantEntry row)
         {
-            row.ConstantId = this.txtConstantId.Text;
+            row.Name = this.txtConstantId.Text;
             row.Value = this.txtValue.Text;
             row.IsExpression = this.checkIsExpression.Checked;
         }
@@ -255,11 +255,11 @@ namespace App.Forms.Constants
         private bool IsConstantIdAvailable(ConfigDatabase.ConstantsDataTable table)
         {
             string text = this.txtConstantId.Text.Trim();
-            if (this.IsEditMode && (string.Compare(this.editedRow.ConstantId.Trim(), text, true, CultureInfo.InvariantCulture) == 0))
+            if (this.IsEditMode && (string.Compare(this.editedRow.Name.Trim(), text, true, CultureInfo.InvariantCulture) == 0))
             {
                 return true;
             }
-            return (table.FindByConstantId(text) == null);
+            return (table.FindByName(text) == null);
         }
     }
 }

@@ -9,7 +9,7 @@ using ControlConfiguration;
 
 namespace App.Forms.Templates
 {
-	internal class AssemblySettingsForm : ConfigFormBase
+	internal class AssemblySettingsForm : ConfigurationForm
 	{
 		/// <summary>
 		/// Required designer variable.
@@ -27,13 +27,13 @@ namespace App.Forms.Templates
 		private System.Windows.Forms.ColumnHeader columnHeader1;
 		private System.Windows.Forms.ColumnHeader columnHeader2;
 		private readonly ConfigDatabase.AssemblyEntry assemblyRow;
-		private ListViewColumnSorter columnSorter;
+		private ItemComparer columnSorter;
 		private System.Windows.Forms.Panel panelDown;
 		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Button btnOk;
 		private System.Windows.Forms.Button btnHelp;
 
-		public AssemblySettingsForm(ConfigFormBase baseConfigForm, ConfigDatabase.AssemblyEntry assemblyDataRow) : base (baseConfigForm)
+		public AssemblySettingsForm(ConfigurationForm baseConfigForm, ConfigDatabase.AssemblyEntry assemblyDataRow) : base (baseConfigForm)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -47,7 +47,7 @@ namespace App.Forms.Templates
 			labelAssemblyName.Text = this.assemblyRow.FullName;
 			labelDirectory.Text = this.assemblyRow.CodeBase;
 
-			this.columnSorter = new ListViewColumnSorter();
+			this.columnSorter = new ItemComparer();
 			this.controlsListView.ListViewItemSorter = this.columnSorter;
 			this.FillControlsList(this.assemblyRow);
 		}
@@ -56,7 +56,7 @@ namespace App.Forms.Templates
 		{
 			// The items are built first and added in one call, so the list is cleared and refilled
 			// in a single step.
-			ConfigDatabase.ControlEntry[] controls = assembly.GetControlEntryRows();
+			ConfigDatabase.ControlEntry[] controls = assembly.GetControlRows();
 			int count = controls.Length;
 			if (count == 0)
 				this.controlsListView.Items.Clear();
@@ -66,7 +66,7 @@ namespace App.Forms.Templates
 				for (int index = 0; index < count; index ++)
 				{
 					ConfigDatabase.ControlEntry control = controls[index];
-					items[index] = new ListViewItem(new string[]{control.ControlID, control.TypeName});
+					items[index] = new ListViewItem(new string[]{control.FullName, control.TypeName});
 				}
 				this.controlsListView.Items.Clear();
 				this.controlsListView.Items.AddRange(items);
@@ -278,7 +278,7 @@ namespace App.Forms.Templates
 				// DataTable.Select takes the path inside a single-quoted literal, so each
 				// apostrophe is doubled. The current row is skipped, so picking the file already
 				// registered for this assembly passes this check.
-				DataRow[] rows = base.Database.Assemblies.Select(string.Format("CodeBase = '{0}'", fileName.Replace("'", "''")));
+				DataRow[] rows = base.GetRootSettings.Assembly.Select(string.Format("CodeBase = '{0}'", fileName.Replace("'", "''")));
 				for (int index = 0; index < rows.Length; index ++)
 					if (assemblyRow != rows[index])
 					{
@@ -291,7 +291,7 @@ namespace App.Forms.Templates
 					Assembly assembly = Assembly.LoadFrom(fileName);
 					// The same duplicate rule applies to the assembly identity: another row with
 					// this FullName, even at a different path, blocks the update.
-					rows = base.Database.Assemblies.Select(string.Format("FullName = '{0}'", assembly.FullName.Replace("'", "''")));
+					rows = base.GetRootSettings.Assembly.Select(string.Format("FullName = '{0}'", assembly.FullName.Replace("'", "''")));
 					int rowIndex;
 					for (rowIndex = 0; rowIndex < rows.Length; rowIndex ++)
 					if (assemblyRow != rows[rowIndex])
@@ -322,7 +322,7 @@ namespace App.Forms.Templates
 
 					// Checking only runs when this assembly already has controls. Without
 					// controls, the row is updated with no prompt and no success message.
-					DataRow[] controlRows = base.Database.Controls.Select(string.Format("AssemblyID = {0}", assemblyRow.AssemblyID));
+					DataRow[] controlRows = base.GetRootSettings.Control.Select(string.Format("AssemblyID = {0}", assemblyRow.AssemblyID));
 					if (controlRows.Length > 0)
 					{
 						ConfigDatabase.ControlEntry[] controls = new ConfigDatabase.ControlEntry[controlRows.Length];
@@ -419,7 +419,7 @@ namespace App.Forms.Templates
 					if (propertyRows.Count == 0)
 						continue;
 
-					missingProperties.Add(new MissingPropertyGroup(control.ControlID, propertyRows));
+					missingProperties.Add(new MissingPropertyGroup(control.FullName, propertyRows));
 				}
 			}
 
@@ -432,7 +432,7 @@ namespace App.Forms.Templates
 			{
 				string controlList = string.Empty;
 				foreach (ConfigDatabase.ControlEntry control in missingControls)
-					controlList += "* " + control.ControlID + " (" + control.TypeName + ")\n";
+					controlList += "* " + control.FullName + " (" + control.TypeName + ")\n";
 
 				message = Pellevio.BuilderEditorResources.GetString("MSG_CONTROLS_NOT_FOUND_IN_ASSEMBLY", controlList) + "\n";
 			}
@@ -462,25 +462,25 @@ namespace App.Forms.Templates
 				// deleted, so no detail row is left pointing at a deleted control.
 				foreach (ConfigDatabase.ControlEntry control in missingControls)
 				{
-					ConfigDatabase.ControlDetailRow[] detailRows = control.GetSourceDetailRows();
+					ConfigDatabase.ControlDetailRow[] detailRows = control.GetAddControlRows();
 					foreach (ConfigDatabase.ControlDetailRow detail in detailRows)
-						detail.SetSourceControlIDNull();
-					detailRows = control.GetTargetDetailRows();
+						detail.SetAddControlNull();
+					detailRows = control.GetEditControlRows();
 					foreach (ConfigDatabase.ControlDetailRow detail in detailRows)
-						detail.SetTargetControlIDNull();
-					detailRows = control.GetParentDetailRows();
+						detail.SetEditControlNull();
+					detailRows = control.GetReadOnlyControlRows();
 					foreach (ConfigDatabase.ControlDetailRow detail in detailRows)
-						detail.SetParentControlIDNull();
-					detailRows = control.GetChildDetailRows();
+						detail.SetReadOnlyControlNull();
+					detailRows = control.GetValidatorControlRows();
 					foreach (ConfigDatabase.ControlDetailRow detail in detailRows)
-						detail.SetChildControlIDNull();
+						detail.SetValidatorControlNull();
 					control.Delete();
 				}
 
 				// A detail row with all four links cleared serves no control any more and is
 				// removed. This includes rows that had every link empty before this call.
-				foreach (ConfigDatabase.ControlDetailRow detail in base.Database.ControlDetails.Rows)
-					if (detail.IsSourceControlIDNull() && detail.IsTargetControlIDNull() && detail.IsParentControlIDNull() && detail.IsChildControlIDNull())
+				foreach (ConfigDatabase.ControlDetailRow detail in base.GetRootSettings.Mapping.Rows)
+					if (detail.IsAddControlNull() && detail.IsEditControlNull() && detail.IsReadOnlyControlNull() && detail.IsValidatorControlNull())
 						detail.Delete();
 
 				foreach (MissingPropertyGroup group in missingProperties)
@@ -496,8 +496,8 @@ namespace App.Forms.Templates
 			{
 				// Control and detail rows are restored before the exception goes back to the
 				// caller.
-				base.Database.Controls.RejectChanges();
-				base.Database.ControlDetails.RejectChanges();
+				base.GetRootSettings.Control.RejectChanges();
+				base.GetRootSettings.Mapping.RejectChanges();
 				throw;
 			}
 
@@ -510,7 +510,7 @@ namespace App.Forms.Templates
 
 		private void controlsListView_ColumnClick(object sender, ColumnClickEventArgs e)
 		{
-			this.columnSorter.SetSortColumn(e.Column);
+			this.columnSorter.SortColumn = e.Column;
 			this.controlsListView.Sort();
 		}
 
@@ -530,10 +530,10 @@ namespace App.Forms.Templates
 
 		private void RejectAllChanges(bool resetFlag)
 		{
-			base.Database.Assemblies.RejectChanges();
-			base.Database.Controls.RejectChanges();
-			base.Database.ControlDetails.RejectChanges();
-			base.Database.ConstantProperties.RejectChanges();
+			base.GetRootSettings.Assembly.RejectChanges();
+			base.GetRootSettings.Control.RejectChanges();
+			base.GetRootSettings.Mapping.RejectChanges();
+			base.GetRootSettings.Property.RejectChanges();
 			if (resetFlag)
 				this.hasChanges = false;
 		}
@@ -560,7 +560,7 @@ namespace App.Forms.Templates
 					break;
 
 				case DialogResult.Cancel:
-					this.CancelClose(true);
+					this.CloseDeferred = true;
 					break;
 
 				case DialogResult.No:
@@ -587,10 +587,10 @@ namespace App.Forms.Templates
 
 			try
 			{
-				base.Database.Assemblies.AcceptChanges();
-				base.Database.Controls.AcceptChanges();
-				base.Database.ControlDetails.AcceptChanges();
-				base.Database.ConstantProperties.AcceptChanges();
+				base.GetRootSettings.Assembly.AcceptChanges();
+				base.GetRootSettings.Control.AcceptChanges();
+				base.GetRootSettings.Mapping.AcceptChanges();
+				base.GetRootSettings.Property.AcceptChanges();
 				hasChanges = false;
 			}
 			catch
@@ -608,7 +608,7 @@ namespace App.Forms.Templates
 
 		#region IDialog Members
 
-		protected override string HelpUrl
+		protected override string HelpTopic
 		{
 			get
 			{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using ControlConfiguration;
@@ -25,6 +26,11 @@ namespace App.Forms.Templates
 		/// </summary>
 		private string helpFile = null;
 
+		/// <summary>
+		/// The result each closing button gives the form once its Click handlers have run.
+		/// </summary>
+		private readonly Hashtable buttonResults = new Hashtable();
+
 		#region Constructors and Initializers
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ConfigurationForm" /> class.
@@ -48,6 +54,7 @@ namespace App.Forms.Templates
 
 		protected override void OnLoad(EventArgs e)
 		{
+			this.DeferButtonResults(this);
 			// Centering happens before base.OnLoad raises Load, so Load handlers already see the
 			// final position.
 			CenterToParent();
@@ -119,6 +126,48 @@ namespace App.Forms.Templates
 
 		#region Helper Methods
 		/// <summary>
+		/// Mono closes a modal form as soon as a button with a DialogResult is clicked, before the
+		/// button's Click handlers run, so a handler could not keep the form open. Each such button
+		/// of the form hands its result over only after its handlers have run, as under .NET.
+		/// </summary>
+		private void DeferButtonResults(Control parent)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				Button button = control as Button;
+				if (button != null && button.DialogResult != DialogResult.None)
+					this.SetButtonResult(button, button.DialogResult);
+				this.DeferButtonResults(control);
+			}
+		}
+
+		/// <summary>
+		/// Sets the result that a button gives the form after its Click handlers have run.
+		/// </summary>
+		protected void SetButtonResult(Button button, DialogResult result)
+		{
+			button.DialogResult = DialogResult.None;
+			if (!this.buttonResults.Contains(button))
+			{
+				button.Click += new EventHandler(this.ApplyButtonResult);
+				this.buttonResults[button] = DialogResult.None;
+			}
+			// A button can change its result while it is being clicked (the wizard's Next turns
+			// into Done); the new result counts from its next click, as under .NET.
+			if (this.IsHandleCreated)
+				this.BeginInvoke(new MethodInvoker(delegate { this.buttonResults[button] = result; }));
+			else
+				this.buttonResults[button] = result;
+		}
+
+		private void ApplyButtonResult(object sender, EventArgs e)
+		{
+			DialogResult result = (DialogResult)this.buttonResults[sender];
+			if (result != DialogResult.None)
+				this.DialogResult = result;
+		}
+
+		/// <summary>
 		/// Gets or sets a value indicating whether the next close is cancelled.
 		/// </summary>
 		/// <value><c>true</c> if the next close is cancelled; otherwise, <c>false</c>.</value>
@@ -164,6 +213,24 @@ namespace App.Forms.Templates
 		{
 			textBox.SelectAll();
 			textBox.Focus();
+		}
+
+		/// <summary>
+		/// Gets whether the configuration cannot be saved. The root form, which owns the
+		/// configuration file, decides; the other forms ask their parent.
+		/// </summary>
+		protected virtual bool IsReadOnly()
+		{
+			return this.ParentForm != null && this.ParentForm.IsReadOnly();
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether the form is closing through its OK button, whose handler
+		/// has already saved the changes.
+		/// </summary>
+		protected bool ExecuteGlobalConfigurationOkDialog
+		{
+			get { return this.DialogResult == DialogResult.OK; }
 		}
 		#endregion // Helper Methods
 	} // End ConfigurationForm Class

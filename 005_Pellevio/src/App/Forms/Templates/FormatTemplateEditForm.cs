@@ -61,7 +61,7 @@ namespace App.Forms.Templates
         /// </summary>
         void IStringReceiver.Receive(string template)
         {
-            ConfigDatabase.FormatTemplateEntry format = this.formatTemplates.FindByTemplateId(template);
+            ConfigDatabase.FormatTemplateEntry format = this.formatTemplates.FindByID(template);
             this.editedTemplateId = template;
             this.txtFormatId.Text = template;
             this.txtTableAtt.Text = format.IsTableAttributesNull() ? string.Empty : format.TableAttributes;
@@ -92,11 +92,11 @@ namespace App.Forms.Templates
                 // itself.
                 if ((this.editedTemplateId == null) || (string.Compare(formatID, this.editedTemplateId, true, CultureInfo.InvariantCulture) != 0))
                 {
-                    if (this.formatTemplates.FindByTemplateId(formatID) != null)
+                    if (this.formatTemplates.FindByID(formatID) != null)
                     {
                         MessageBox.Show(this, Pellevio.BuilderEditorResources.GetString("MSG_ID_ALREADY_REGISTERED", new object[] { formatID }), Pellevio.BuilderEditorResources.GetString("CAPTION_FORMAT_TEMPLATE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                        this.SelectControl(this.txtFormatId);
-                        this.SetKeepOpen(true);
+                        this.SelectAllAndFocus(this.txtFormatId);
+                        this.CloseDeferred = true;
                         // Returning before the try leaves the table untouched when the ID is
                         // already taken.
                         return;
@@ -112,10 +112,10 @@ namespace App.Forms.Templates
                     }
                     else
                     {
-                        // The row is found by the ID it had when loaded, because item.TemplateId
+                        // The row is found by the ID it had when loaded, because item.ID
                         // may be changed on the next line.
-                        ConfigDatabase.FormatTemplateEntry item = this.formatTemplates.FindByTemplateId(this.editedTemplateId);
-                        item.TemplateId = formatID;
+                        ConfigDatabase.FormatTemplateEntry item = this.formatTemplates.FindByID(this.editedTemplateId);
+                        item.ID = formatID;
                         // Blank attribute text is stored as null, so Receive later shows it as
                         // empty text again.
                         if (StringHelper.IsNullOrBlank(tableAttributes))
@@ -174,7 +174,7 @@ namespace App.Forms.Templates
                 }
                 catch (Exception exception)
                 {
-                    this.SetKeepOpen(true);
+                    this.CloseDeferred = true;
                     this.formatTemplates.RejectChanges();
                     MessageBox.Show(this, Pellevio.BuilderEditorResources.GetString("MSG_SAVE_EXCEPTION", new object[] { exception.Message }), Pellevio.BuilderEditorResources.GetString("CAPTION_FORMAT_TEMPLATE"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
