@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using ControlConfiguration;
@@ -15,9 +16,10 @@ namespace Components
 		private const string ConfigurationFileName = "BuilderEditorConfig.xml";
 
 		/// <summary>
-		/// Folder of the configuration file: the one that holds this assembly.
+		/// Folder of the configuration file: the one this assembly was loaded from, even when the
+		/// host runs a shadow copy of it.
 		/// </summary>
-		private static string folder = Path.GetDirectoryName(typeof(Utility).Assembly.Location);
+		private static string folder = Path.GetDirectoryName(new Uri(typeof(Utility).Assembly.CodeBase).LocalPath);
 
 		private Utility()
 		{
