@@ -146,7 +146,11 @@ namespace Pellevio.BuilderEditor
         /// <summary>
         /// Edit mode: allows updating operation only.
         /// </summary>
-        Edit   
+        Edit,
+        /// <summary>
+        /// Delete mode: shows the record read-only, the page offering deletion only.
+        /// </summary>
+        Delete
     }
     #endregion
 
