@@ -54,7 +54,7 @@ namespace BuilderEditor.Tests
                 if (!process.WaitForExit(60000))
                 {
                     process.Kill();
-                    Assert.True(false, "The run did not end (status form left open?)");
+                    Assert.Fail("The run did not end (status form left open?)");
                 }
                 _output = stdout.Result + stderr.Result;
                 return process.ExitCode;
