@@ -6,7 +6,7 @@ namespace BuilderEditor.Tests
 {
     /// <summary>
     /// The rules the BuilderEditor control (005) rests on, through Site/Rules.aspx, whose handlers
-    /// write what they get to its log; served from a copy with the control in its bin folder.
+    /// write what they get to its log; served from a copy with the control and what it loads in its bin folder.
     /// </summary>
     public class BuilderEditorRulesTests : IDisposable
     {
@@ -17,7 +17,8 @@ namespace BuilderEditor.Tests
         {
             Directory.CreateDirectory(Path.Combine(_root, "bin"));
             File.Copy(Path.Combine(WebSite.Root, "tests", "BuilderEditor.Tests", "Site", "Rules.aspx"), Path.Combine(_root, "Rules.aspx"));
-            File.Copy(Path.Combine(WebSite.BuildOutput("005_Pellevio"), "Pellevio.BuilderEditor.dll"), Path.Combine(_root, "bin", "Pellevio.BuilderEditor.dll"));
+            foreach (string library in Directory.GetFiles(WebSite.BuildOutput("005_Pellevio"), "*.dll"))
+                File.Copy(library, Path.Combine(_root, "bin", Path.GetFileName(library)));
             _site = new WebSite(_root);
         }
 
