@@ -51,6 +51,10 @@ namespace RegistrationManager
 			// Checking this raises CheckedChanged, which enables the path fields and pre-fills the
 			// assembly path from the install directory.
 			radioBtnWebSite.Checked = true;
+
+			// Mono raises Closing before the Click of a button that carries a DialogResult, so Next
+			// carries none and sets it here, after OnNext has run.
+			btnNext.Click += delegate { DialogResult = DialogResult.OK; };
 		}
 
 		/// <summary>
@@ -185,7 +189,6 @@ namespace RegistrationManager
 			// 
 			// btnNext
 			// 
-			this.btnNext.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnNext.Location = new System.Drawing.Point(347, 12);
 			this.btnNext.Name = "btnNext";
 			this.btnNext.TabIndex = 1;
@@ -295,7 +298,7 @@ namespace RegistrationManager
 		}
 
 		/// <summary>
-		/// btnNext carries DialogResult.OK, so the form starts closing after OnNext; cancelling
+		/// btnNext sets DialogResult.OK after OnNext, so the form starts closing; cancelling
 		/// here keeps it open. The flag is reset so Cancel and the close box still work afterwards.
 		/// </summary>
 		private void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
