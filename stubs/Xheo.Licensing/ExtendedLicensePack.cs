@@ -10,7 +10,7 @@
 //              User="" Organization="" Tag="Trial" UnlockBySerial="false">
 //       <ContainerLimit>                       (holds further limits, nested to any depth)
 //         <RegistrationLimit LicenseServerUrl="http://..." PrivacyPolicyUrl="http://..."
-//                            RequiredFields="User,Email,company" LogoBitmapResource="Logo.bmp">
+//                            RequiredFields="User,Email,company" LogoBitmapResource="Logo.png">
 //           <CustomField Name="company" DisplayName="Company" />
 //         </RegistrationLimit>
 //       </ContainerLimit>
@@ -35,8 +35,6 @@ namespace Xheo.Licensing
 	/// </summary>
 	public class ExtendedLicensePack
 	{
-		internal const string ResourceSuffix = ".LicensePack.xml";
-
 		private readonly ArrayList _licenses = new ArrayList();
 		private readonly Assembly _assembly;
 
@@ -54,7 +52,7 @@ namespace Xheo.Licensing
 		/// </summary>
 		internal static ExtendedLicensePack ReadEmbedded(Type type)
 		{
-			using( Stream stream = type.Assembly.GetManifestResourceStream(type.FullName + ResourceSuffix) )
+			using( Stream stream = type.Assembly.GetManifestResourceStream(type.FullName + ".LicensePack.xml") )
 			{
 				if( stream == null )
 				{
