@@ -27,6 +27,7 @@ namespace Pellevio.BuilderEditor
     /// state, so the control works with view state off too.
     /// </remarks>
     [ToolboxData("<{0}:BuilderEditor runat=server></{0}:BuilderEditor>")]
+    [LicenseProvider(typeof(Xheo.Licensing.ExtendedLicenseProvider))]
     public class BuilderEditor : BaseBuilderEditor
     {
         #region Fields
