@@ -24,5 +24,22 @@ namespace BuilderEditor.Tests
             Assert.True(messages[0].Contains("'Pellevio.BuilderEditor, Version=1.0.3300.0") ||
                 messages[0].Contains("the BuilderEditor assembly must be installed into the GAC.\n\nAssembly location: "), messages[0]);
         }
+
+        [Fact]
+        public void MainInTheGacWarnsThenTheLicenceProviderRefuses()
+        {
+            if (Gac.RunInChild(this)) return;
+            var messages = new List<string>();
+            Ui.Run(() => Ui.Main(typeof(ActivationManagerMain)), form =>
+            {
+                messages.Add(form.Text + ": " + Ui.MessageText(form));
+                Ui.Press(form, DialogResult.OK);
+            });
+            Assert.Equal(new[] {
+                "Activation manager: The \"Server license\" must be installed into the production server. If the current server is not a " +
+                "production server select \"Continue without activation\" to skip activation.",
+                "Activation Manager: Activation process has failed. A valid license cannot be granted for the type Pellevio.BuilderEditor.BuilderEditor. " +
+                "Contact the manufacturer of the component for more information.\n\nAssembly location: " + Gac.Location }, messages);
+        }
     }
 }
