@@ -10,13 +10,7 @@ namespace BuilderEditor.Tests
         [Fact]
         public void MainRefusesWhenTheControlIsNotInTheGac()
         {
-            var messages = new List<string>();
-            Ui.Run(() => Ui.Main(typeof(ActivationManagerMain)), form =>
-            {
-                Assert.True(Ui.IsMessageBox(form), "Only the refusal box may open, not " + form.Text);
-                messages.Add(form.Text + ": " + Ui.MessageText(form));
-                Ui.Press(form, DialogResult.OK);
-            });
+            List<string> messages = Activate();
             Assert.Single(messages);
             Assert.StartsWith("Activation Manager: Activation process has failed. ", messages[0]);
             // With no Pellevio.BuilderEditor.dll beside the tests the load fails; with one, it loads
@@ -29,17 +23,24 @@ namespace BuilderEditor.Tests
         public void MainInTheGacWarnsThenTheLicenceProviderRefuses()
         {
             if (Gac.RunInChild(this)) return;
-            var messages = new List<string>();
-            Ui.Run(() => Ui.Main(typeof(ActivationManagerMain)), form =>
-            {
-                messages.Add(form.Text + ": " + Ui.MessageText(form));
-                Ui.Press(form, DialogResult.OK);
-            });
             Assert.Equal(new[] {
                 "Activation manager: The \"Server license\" must be installed into the production server. If the current server is not a " +
                 "production server select \"Continue without activation\" to skip activation.",
                 "Activation Manager: Activation process has failed. A valid license cannot be granted for the type Pellevio.BuilderEditor.BuilderEditor. " +
-                "Contact the manufacturer of the component for more information.\n\nAssembly location: " + Gac.Location }, messages);
+                "Contact the manufacturer of the component for more information.\n\nAssembly location: " + Gac.Location }, Activate());
+        }
+
+        /// <summary>Runs the program; returns the caption and text of each message box, answered with OK.</summary>
+        private static List<string> Activate()
+        {
+            var messages = new List<string>();
+            Ui.Run(() => Ui.Main(typeof(ActivationManagerMain)), form =>
+            {
+                Assert.True(Ui.IsMessageBox(form), "Only message boxes may open, not " + form.Text);
+                messages.Add(form.Text + ": " + Ui.MessageText(form));
+                Ui.Press(form, DialogResult.OK);
+            });
+            return messages;
         }
     }
 }

@@ -39,7 +39,10 @@ namespace BuilderEditor.Tests
             return true;
         }
 
-        /// <summary>Kept apart from RunInChild: WebSite's paths are the tests' own folder's, not the child's.</summary>
+        /// <summary>
+        /// Apart from RunInChild, so that the child never initialises WebSite: its paths are those of
+        /// the tests' own folder.
+        /// </summary>
         private static void Run(string test)
         {
             string folder = Path.Combine(Path.GetTempPath(), "gac-" + Guid.NewGuid().ToString("N"));
