@@ -4,8 +4,6 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using System.Windows.Forms;
 
 namespace DesignerHost
@@ -15,8 +13,7 @@ namespace DesignerHost
 		[STAThread]
 		private static void Main()
 		{
-			// Stand-in for Pellevio.BuilderEditor.BuilderEditor until that control is in the build.
-			WebControl control = new WebControl(HtmlTextWriterTag.Div);
+			Pellevio.BuilderEditor.BuilderEditor control = new Pellevio.BuilderEditor.BuilderEditor();
 			HostContainer host = new HostContainer();
 			host.Add(control, "BuilderEditor1");
 			OpenConfiguration(control);
@@ -27,7 +24,7 @@ namespace DesignerHost
 		/// </summary>
 		private static void OpenConfiguration(IComponent control)
 		{
-			Type editor = typeof(Pellevio.BuilderEditor.StatusSettings).Assembly.GetType("App.Forms.Constants.BuilderEditorConfigForm", true);
+			Type editor = control.GetType().Assembly.GetType("App.Forms.Constants.BuilderEditorConfigForm", true);
 			using (Form form = (Form)Activator.CreateInstance(editor, new object[] { control }))
 			{
 				form.ShowDialog();

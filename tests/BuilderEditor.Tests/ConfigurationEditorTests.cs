@@ -31,7 +31,7 @@ namespace BuilderEditor.Tests
             Directory.CreateDirectory(folder);
             File.Copy(Path.Combine(shippedFolder, "BuilderEditorConfig.xml"), Path.Combine(folder, "BuilderEditorConfig.xml"));
             Folder.SetValue(null, folder);
-            var control = new System.Web.UI.WebControls.WebControl(System.Web.UI.HtmlTextWriterTag.Div);
+            var control = new Pellevio.BuilderEditor.BuilderEditor();
             new Host(helpTopics).Add(control);
             editor = new BuilderEditorConfigForm(control);
         }
