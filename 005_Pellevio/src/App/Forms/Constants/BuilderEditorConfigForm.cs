@@ -305,7 +305,7 @@ namespace App.Forms.Constants
 		/// </summary>
 		protected override void OnClosing(CancelEventArgs e)
 		{
-			// CancelClose is checked so the prompt is not shown again once a save failure or a
+			// CloseDeferred is checked so the prompt is not shown again once a save failure or a
 			// check has already asked to keep the dialog open.
 			if (this.isDirty && !this.CloseDeferred)
 			{
@@ -320,7 +320,7 @@ namespace App.Forms.Constants
 				{
 					case DialogResult.Yes:
 						// Yes runs the same path as the Ok button, which can itself set
-						// CancelClose when the controls check fails or the file cannot be written.
+						// CloseDeferred when the controls check fails or the file cannot be written.
 						this.btnOk_Click(null, EventArgs.Empty);
 						break;
 					case DialogResult.Cancel:
@@ -1082,7 +1082,7 @@ namespace App.Forms.Constants
 			}
 
 			viewer.AddItems(items);
-			// Clearing the flag only after AddRows means a failed load leaves the tab marked for
+			// Clearing the flag only after AddItems means a failed load leaves the tab marked for
 			// reload.
 			this.viewersWithChangesPending[index] = false;
 		}
@@ -1169,7 +1169,7 @@ namespace App.Forms.Constants
 			catch (System.Exception ex)
 			{
 				// Rolling back both tables undoes a new assembly row together with any controls
-				// added before the failure; KeepOpen lets the user change the choice and try
+				// added before the failure; ClosePending lets the user change the choice and try
 				// again.
 				this.configStore.Control.RejectChanges();
 				this.configStore.Assembly.RejectChanges();
@@ -1356,7 +1356,7 @@ namespace App.Forms.Constants
 				catch (System.Exception ex)
 				{
 					this.CloseDeferred = true;
-					// The original exception is kept as the inner exception, and CancelClose is
+					// The original exception is kept as the inner exception, and CloseDeferred is
 					// set before throwing so the dialog does not close.
 					throw new System.Exception(BuilderEditorResources.GetString("EX_CONFIGURATION_FILE_NOT_SAVED", new object[] { ex.Message }), ex);
 				}
