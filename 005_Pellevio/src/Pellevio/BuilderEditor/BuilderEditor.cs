@@ -53,6 +53,7 @@ namespace Pellevio.BuilderEditor
         private object dataSource;
         private IDataExecute dataSourceObject;
         private bool requiresDataBinding;
+        private bool onlyRecordDeleted;
         private string statusMessage;
         private ArrayList errors;
 
@@ -482,15 +483,16 @@ namespace Pellevio.BuilderEditor
         #region Data binding
 
         /// <summary>
-        /// Selects the record of the current page (nothing in add mode) and builds the item of the
-        /// current mode from it. When nothing supplies data, an item of the right kind is kept.
+        /// Selects the record of the current page (nothing in add mode, nor once the only record is
+        /// deleted) and builds the item of the current mode from it. When nothing supplies data, an
+        /// item of the right kind is kept.
         /// </summary>
         public override void DataBind()
         {
             OnDataBinding(EventArgs.Empty);
             requiresDataBinding = false;
             BuilderEditorMode current = Mode;
-            IEnumerable data = (current == BuilderEditorMode.Add) ? null : SelectData();
+            IEnumerable data = (current == BuilderEditorMode.Add || onlyRecordDeleted) ? null : SelectData();
             object record = null;
             if (data != null)
             {
@@ -804,6 +806,13 @@ namespace Pellevio.BuilderEditor
             BuilderEditorDeletedEventArgs done = new BuilderEditorDeletedEventArgs(StatusSettings.DeletedText, StatusSettings.Visible);
             if (ItemDeleted != null)
                 ItemDeleted(this, done);
+            // With the only record gone the no-data item follows, and nothing is selected again: a
+            // source that selects one record by its key would no longer find it.
+            if (recordCount == 1)
+            {
+                recordCount = 0;
+                onlyRecordDeleted = true;
+            }
             Finish(done, false);
         }
 
