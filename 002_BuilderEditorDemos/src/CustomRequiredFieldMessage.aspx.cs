@@ -39,6 +39,7 @@ namespace BuilderEditorDemos
 		/// </summary>
 		private void InitializeComponent()
 		{    
+            this.BuilderEditor1.ItemInserted += new Pellevio.BuilderEditor.BuilderEditorInsertedEventHandler(this.BuilderEditor1_ItemInserted);
             this.Load += new System.EventHandler(this.Page_Load);
         }
 		#endregion
