@@ -66,7 +66,7 @@ namespace BuilderEditor.Tests
         /// <summary>
         /// Presses the submit button whose name is or ends with "$" + <paramref name="button"/>, with
         /// the form's fields; <paramref name="fields"/> are name/value pairs set on the fields named
-        /// so in the same way, or added.
+        /// so in the same way, or added; a null value leaves the field out, as an unchecked box.
         /// </summary>
         public string Post(string button, params string[] fields)
         {
@@ -89,7 +89,9 @@ namespace BuilderEditor.Tests
             for (int i = 0; i < fields.Length; i += 2)
             {
                 int index = form.FindIndex(field => Named(field.Key, fields[i]));
-                if (index < 0)
+                if (fields[i + 1] == null)
+                    form.RemoveAll(field => Named(field.Key, fields[i]));
+                else if (index < 0)
                     form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
                 else
                     form[index] = new KeyValuePair<string, string>(form[index].Key, fields[i + 1]);
