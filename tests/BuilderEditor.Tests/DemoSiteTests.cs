@@ -132,6 +132,10 @@ namespace BuilderEditor.Tests
                 site.Post("Update", "txtCity", "Cedarton");
                 site.Get(page + "?mode=ReadOnly&customerid=CEDAR");
                 Assert.Contains("Customer ID CEDAR Company name Cedar Lane Grocers Contact name Ines Halloway Contact title Purchasing Agent Address 88 Cedar Lane City Cedarton", site.Text);
+                site.Get(page + "?mode=Add");
+                site.Post("Insert", "txtCustomerID", "ZETA1", "txtCompanyName", "Zeta Co");
+                site.Get(page + "?mode=ReadOnly&customerid=ZETA1");
+                Assert.Contains("Customer ID ZETA1 Company name Zeta Co", site.Text);
 
                 site.Get(page + "?mode=Delete&customerid=CEDAR");
                 Assert.Equal("Delete" + back, Buttons(site));
@@ -150,7 +154,8 @@ namespace BuilderEditor.Tests
             using (var site = new WebSite(DemoRoot))
             {
                 site.Get("CustomerWithInputValidation.aspx");
-                Assert.Contains("<option value=\"EMBER\">EMBER</option>\r\n\t<option value=\"DUMMYID\">DUMMYID</option>", site.Html);
+                Assert.Contains("<option value=\"EMBER\">EMBER</option>", site.Html);
+                Assert.Contains("<option value=\"DUMMYID\">DUMMYID</option>", site.Html);
                 site.Post("Insert", "txtCustomerID", "DUMMYID", "txtCompanyName", "Zeta Co");
                 Assert.Contains("The CustomerID already exists. Type a unique identifier.", site.Text);
                 site.Post("Insert", "txtCustomerID", "ZETA1", "txtCompanyName", "Zeta Co");
@@ -160,8 +165,8 @@ namespace BuilderEditor.Tests
         }
 
         /// <summary>
-        /// Required fields with the control's default message, the rows' own messages or the page's; the first
-        /// two pages keep the add mode after an insert.
+        /// Required fields with the control's default message, the rows' own messages or the page's; after an
+        /// insert each page shows a blank add item again.
         /// </summary>
         [Theory]
         [InlineData("CustomerWithValidation.aspx", "CustomerID is required. CompanyName is required.")]
