@@ -274,6 +274,40 @@ namespace ListViewControls
             return list;
         }
 
+        /// <summary>
+        /// The property values configured for a control: the name of a constant, else the
+        /// value itself.
+        /// </summary>
+        public EventHandlers.ExpressionEntry[] GetRegularProperties(string controlId)
+        {
+            ConfigDatabase.ControlEntry control = this.configuration.Control.FindByFullName(controlId);
+            if (control == null)
+                return new EventHandlers.ExpressionEntry[0];
+            ConfigDatabase.ConstantProperty[] rows = control.GetConstantPropertyRows();
+            EventHandlers.ExpressionEntry[] properties = new EventHandlers.ExpressionEntry[rows.Length];
+            for (int i = 0; i < rows.Length; i++)
+                properties[i] = new EventHandlers.ExpressionEntry(rows[i].PropertyName, rows[i].IsExpression,
+                    rows[i].IsPropertyValueStringNull() ? rows[i].Expression : rows[i].PropertyValue);
+            return properties;
+        }
+
+        /// <summary>
+        /// The HTML attributes configured for a control, read as GetRegularProperties reads
+        /// property values.
+        /// </summary>
+        public EventHandlers.ExpressionEntry[] GetHtmlProperties(string controlId)
+        {
+            ConfigDatabase.ControlEntry control = this.configuration.Control.FindByFullName(controlId);
+            if (control == null)
+                return new EventHandlers.ExpressionEntry[0];
+            ConfigDatabase.ConstantAttribute[] rows = control.GetHtmlAttAsItems();
+            EventHandlers.ExpressionEntry[] attributes = new EventHandlers.ExpressionEntry[rows.Length];
+            for (int i = 0; i < rows.Length; i++)
+                attributes[i] = new EventHandlers.ExpressionEntry(rows[i].AttributeName, rows[i].IsExpression,
+                    rows[i].IsAttributeValueNull() ? rows[i].AttributeExpressionValue : rows[i].AttributeValue);
+            return attributes;
+        }
+
         public ControlInfo[] Controls
         {
             get

@@ -28,6 +28,8 @@ namespace Pellevio.BuilderEditor
     /// </remarks>
     [ToolboxData("<{0}:BuilderEditor runat=server></{0}:BuilderEditor>")]
     [LicenseProvider(typeof(Xheo.Licensing.ExtendedLicenseProvider))]
+    [Designer(typeof(Pellevio.Design.BuilderEditor.BuilderEditorDesigner))]
+    [Editor(typeof(Pellevio.Design.BuilderEditor.BuilderEditorComponentEditor), typeof(ComponentEditor))]
     public class BuilderEditor : BaseBuilderEditor
     {
         #region Fields

@@ -26,13 +26,13 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
         {
             txtCellPadding.Text     = String.Empty;
             txtCellSpacing.Text     = String.Empty;
-            borderColorControl.BorderColor      = String.Empty;
-            borderWidthControl.BorderWidth      = String.Empty;
+            borderColorControl.TextValue      = String.Empty;
+            borderWidthControl.UnitTextValue      = String.Empty;
         }
 
 		#region Base Properties
 
-        protected override string GetHelpUrl { get { return "/UserGuide/Properties/BordersTab.html"; } }
+        protected override string HelpUrl { get { return "/UserGuide/Properties/BordersTab.html"; } }
 
 		#endregion
 
@@ -42,7 +42,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 		{
 			// Values are read only on first activation, so later activations keep what the user
 			// typed and do not add the grid-line items a second time.
-			if (base.IsFirstActivate())
+			if (base.FirstActivate)
 			{
                 ClearEdits();
 
@@ -58,7 +58,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
                     txtCellPadding.Text = value.ToString();
 
                 // border color
-                borderColorControl.BorderColor      = ColorTranslator.ToHtml(ControlBuilder.BorderColor);
+                borderColorControl.TextValue      = ColorTranslator.ToHtml(ControlBuilder.BorderColor);
                 
                 // Items must be added before SelectedIndex or SelectedItem is set, or the
                 // selection has nothing to choose from.
@@ -67,11 +67,11 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
                 if(ControlBuilder.GridLines == GridLines.None)
                     cbxGridLines.SelectedIndex = 3;
                 else
-                    cbxGridLines.SelectedItem       = ComboItems.Get(this.cbxGridLines.Items, 
+                    cbxGridLines.SelectedItem       = ComboItems.FetchComboBoxTextPair(this.cbxGridLines.Items, 
                                                                             (int)ControlBuilder.GridLines);
 
                 // border width
-                borderWidthControl.BorderWidth      = ControlBuilder.BorderWidth.ToString();
+                borderWidthControl.UnitTextValue      = ControlBuilder.BorderWidth.ToString();
 			}
 		}
 
@@ -120,18 +120,18 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			{
 				// An unparsable colour string throws; the catch puts the stored colour back into
 				// the picker.
-				ControlBuilder.BorderColor = ColorTranslator.FromHtml(borderColorControl.BorderColor);
+				ControlBuilder.BorderColor = ColorTranslator.FromHtml(borderColorControl.TextValue);
 			}
 			catch
 			{
-				borderColorControl.BorderColor = ColorTranslator.ToHtml(ControlBuilder.BorderColor);
+				borderColorControl.TextValue = ColorTranslator.ToHtml(ControlBuilder.BorderColor);
 			}
 
 			// Width
 			try
 			{
 				Unit unitValue = Unit.Empty;
-				string s = borderWidthControl.BorderWidth;
+				string s = borderWidthControl.UnitTextValue;
 				// A null width is saved as Unit.Empty; a string that Unit.Parse rejects restores
 				// the stored width instead.
 				if(s != null)
@@ -142,7 +142,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			}
 			catch
 			{
-				borderWidthControl.BorderWidth = ControlBuilder.BorderWidth.ToString();
+				borderWidthControl.UnitTextValue = ControlBuilder.BorderWidth.ToString();
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
             this.borderColorControl.Name = "borderColorControl";
             this.borderColorControl.Size = new System.Drawing.Size(168, 24);
             this.borderColorControl.TabIndex = 1;
-            this.borderColorControl.BorderColor = "";
+            this.borderColorControl.TextValue = "";
             // 
             // labelBorderColor
             // 
@@ -281,7 +281,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
             this.borderWidthControl.Name = "borderWidthControl";
             this.borderWidthControl.Size = new System.Drawing.Size(108, 24);
             this.borderWidthControl.TabIndex = 2;
-            this.borderWidthControl.BorderWidth = null;
+            this.borderWidthControl.UnitTextValue = null;
             // 
             // BordersTab
             // 
@@ -293,12 +293,12 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
             this.borderGroup.ResumeLayout(false);
             this.groupBox4.ResumeLayout(false);
             this.Icon = new System.Drawing.Icon(this.GetType(), "BordersPage.ico");
-            EventHandler h = new EventHandler(this.OnEditChanged);
+            EventHandler h = new EventHandler(this.OnValueChanged);
             this.txtCellPadding.TextChanged += h;
             this.txtCellSpacing.TextChanged += h;
             this.cbxGridLines.SelectedIndexChanged += h;
-            this.borderWidthControl.ValueChange += h;
-            this.borderColorControl.BorderColorChange += h;
+            this.borderWidthControl.AddValueChangedDelegate(h);
+            this.borderColorControl.AddValueChangedDelegate(h);
             this.ResumeLayout(false);
         }
 

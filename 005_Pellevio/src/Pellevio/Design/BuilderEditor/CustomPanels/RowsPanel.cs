@@ -21,7 +21,10 @@ using Pellevio.BuilderEditor;
 using Helpers;
 using App.Forms.Constants;
 using Compatibility;
-using a;
+using ListViewControls;
+using FormatTemplate = Compatibility.ValidatorDefinition;
+using RowFormat = Compatibility.ValidationRow;
+using HtmlProperty = EventHandlers.ExpressionEntry;
 using EventHandlers;
 using Control = System.Web.UI.Control;
 using AttributeCollection = System.Web.UI.AttributeCollection;
@@ -239,8 +242,8 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 				// Return value
 				string htmlTable = string.Empty;
 		
-				string outerFormat			= format.GetTableAttributes();
-				RowFormat rowFormat			= format.GetRowFormat();
+				string outerFormat			= format.Table;
+				RowFormat rowFormat			= format.Row;
 
 				ControlInstantiator instantiator = GetControlInstantiator();
 				// Capacity is fields times columns, for example 4 fields in a three-column
@@ -389,7 +392,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 					if (nameService==null)
 						throw new Exception(BuilderEditorResources.GetString("EX_INAMECREATIONSERVICE_NULL"));
 					_instantiator = new ControlInstantiator(
-						_beConfigManager.GetPresentationValues(), this.DesignerHost.Container, nameService);
+						_beConfigManager.ToDictionary(), this.DesignerHost.Container, nameService);
 				}
 				return _instantiator;
 			}
@@ -638,7 +641,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 						string val = this.ReplaceParams(formattedValues,this.SubstitutePresentation(prop.Value));
 
-						if (prop.IsDataBinding)
+						if (prop.IsExpression)
 						{
 							SetDataBinding(control,val,propDesc.Name,propDesc.PropertyType);
 						}
@@ -676,7 +679,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 					{
 						string val = this.ReplaceParams(formattedValues,this.SubstitutePresentation(prop.Value));
 
-						if (prop.IsDataBinding)
+						if (prop.IsExpression)
 						{
 							SetDataBinding(control,val,prop.Name,strType);
 						}
@@ -1019,6 +1022,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 				    _exp = validationExpression;
 				}
 
+				[Editor(typeof(System.Web.UI.Design.WebControls.RegexTypeEditor), typeof(UITypeEditor))]
 				public string ValidationExpression
 				{
 					get { return _exp; }
@@ -1131,7 +1135,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 			// Init config object.
 			string configPath;
-			this._beConfigManager = new SettingsWrapper(ConfigLoader.Load(out configPath));
+			this._beConfigManager = new SettingsWrapper(Components.Utility.GetConfiguration(out configPath));
 
 			_cachedRows = new ListDictionary();
 			_oldTemplateFormatId = string.Empty;
@@ -1287,11 +1291,11 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			this.btnShowRegExprEditor.Click	+=
 				new EventHandler(btnShowRegExprEditor_Click);
 
-			this.cbxEditControl.Items.AddRange(_beConfigManager.GetControls());
-			this.cbxValidatorControl.Items.AddRange(_beConfigManager.GetValidators());
-			this.cbxReadOnlyControl.Items.AddRange(_beConfigManager.GetControls());
-			this.cbxAddControl.Items.AddRange(_beConfigManager.GetControls());
-			this.cbxFormatTemplates.Items.AddRange(_beConfigManager.GetFormatTemplates());
+			this.cbxEditControl.Items.AddRange(_beConfigManager.Controls);
+			this.cbxValidatorControl.Items.AddRange(_beConfigManager.Validators);
+			this.cbxReadOnlyControl.Items.AddRange(_beConfigManager.Controls);
+			this.cbxAddControl.Items.AddRange(_beConfigManager.Controls);
+			this.cbxFormatTemplates.Items.AddRange(_beConfigManager.GetValidatorDefinitions());
 		}
 
 		private IIndexedDictionary LoadRows()
@@ -1334,9 +1338,9 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			return map;
 		}
 
-		protected override string GetHelpUrl()
+		protected override string HelpUrl
 		{
-			return "/UserGuide/Properties/RowsTab.html";
+			get { return "/UserGuide/Properties/RowsTab.html"; }
 		}
 
 		#endregion GetComponent.
@@ -1351,7 +1355,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 		private void SaveComponent(bool force,bool refreshOnly)
 		{
 			FormatTemplate cachedStyle = this.cbxFormatTemplates.HasSelectedItem()?
-				(FormatTemplate)this.cbxFormatTemplates.SelectedItem : FormatTemplate.Default;
+				(FormatTemplate)this.cbxFormatTemplates.SelectedItem : FormatTemplate.None;
 
 			// The format is applied when the user picked another template or asked to overwrite
 			// the existing one.
@@ -1382,10 +1386,10 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if(this.FormatChanged)
 			{
 				// Choosing the default format removes the stored ID instead of saving it.
-				if(cachedStyle==FormatTemplate.Default)
+				if(cachedStyle==FormatTemplate.None)
 					this.Designer.RemovePropertyValue(FormatTemplateId);
 				else
-					this.Designer.SetPropertyValue(FormatTemplateId,cachedStyle.GetId());
+					this.Designer.SetPropertyValue(FormatTemplateId,cachedStyle.Id);
 			}
 		}
 
@@ -1428,32 +1432,32 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 				if(field.AddControl!=null)
 				{
-					row.AddControlId			= field.AddControl.Id;
+					row.AddControlId			= field.AddControl.ControlId;
 					if(field.Controls.AddControl!=null)
 						row.AddControl			= field.Controls.AddControl.ID;
 
-					row.AddProperty				= field.AddControl.PropertyName;
+					row.AddProperty				= field.AddControl.EditProperty;
 					hasData						= true;
 				}
 
 				if(field.EditControl!=null)
 				{
-					row.EditControlId			= field.EditControl.Id;
+					row.EditControlId			= field.EditControl.ControlId;
 					if(field.Controls.EditControl!=null)
 						row.EditControl			= field.Controls.EditControl.ID;
-					row.EditProperty			= field.EditControl.PropertyName;
+					row.EditProperty			= field.EditControl.EditProperty;
 					hasData						= true;
 				}
 
 				if(field.ValidatorControl!=null)
 				{
-					row.ValidatorControlId		= field.ValidatorControl.Id;
+					row.ValidatorControlId		= field.ValidatorControl.ControlId;
 					hasData						= true;
 				}
 
 				if(field.ReadOnlyControl!=null)
 				{
-					row.ReadOnlyControlId		= field.ReadOnlyControl.Id;
+					row.ReadOnlyControlId		= field.ReadOnlyControl.ControlId;
 					if(field.Controls.ReadOnlyControl!=null)
 						row.ReadOnlyControl		= field.Controls.ReadOnlyControl.ID;
 
@@ -1545,7 +1549,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 		private void SourceDestinControl_RowPropertyFocused(object sender, EventArgs e)
 		{
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void SourceDestinControl_ItemsMoved(object sender, EventArgs e)
@@ -1586,7 +1590,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if (IsLoading()) return;
 			this.rowPropertyControl1.SetTitle(this.txtTitle.Text);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void cbxEditControl_SelectedIndexChanged(object sender, EventArgs e)
@@ -1602,7 +1606,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			this.cbxValidatorControl.Enabled =
 				( selected!=null || this.cbxAddControl.SelectedIndex>0);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void cbxAddControl_SelectedIndexChanged(object sender, EventArgs e)
@@ -1616,7 +1620,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			this.rowPropertyControl1.SetAddControl(added);
 			this.cbxValidatorControl.Enabled =  (added!=null || this.cbxEditControl.SelectedIndex>0);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void cbxReadOnlyControl_SelectedIndexChanged(object sender, EventArgs e)
@@ -1628,7 +1632,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 			this.rowPropertyControl1.SetReadOnlyControl(selected);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void cbxValidatorControl_SelectedIndexChanged(object sender, EventArgs e)
@@ -1641,7 +1645,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 			this.rowPropertyControl1.SetValidatorControl(validator);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void checkRequiredField_CheckedChanged(object sender, EventArgs e)
@@ -1653,7 +1657,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 
 			this.rowPropertyControl1.SetAllowNull(!this.checkRequiredField.Checked);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void txtNullValueErrorMsg_TextChanged(object sender, EventArgs e)
@@ -1662,7 +1666,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			
 			this.rowPropertyControl1.SetNullValueErrorMessage(this.txtNullValueErrorMsg.Text);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void cbxFormatTemplates_SelectedIndexChanged(object sender, EventArgs e)
@@ -1670,12 +1674,12 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if (IsLoading()) return;
 
 			this.FormatChanged = true;
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void checkOverwriteStyle_CheckedChanged(object sender, EventArgs e)
 		{
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void txtValidationExpressionErrorMsg_TextChanged(object sender, EventArgs e)
@@ -1683,7 +1687,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if (IsLoading()) return;
 			this.rowPropertyControl1.SetExpressionErrorMessage(this.txtValidationExpressionErrorMsg.Text);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void OnValidationExpressionTextChanged(object sender, EventArgs e)
@@ -1691,7 +1695,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if (IsLoading()) return;
 			this.rowPropertyControl1.SetValidationExpression(this.txtValidationExpression.Text);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void txtInitialValue_TextChanged(object sender, System.EventArgs e)
@@ -1699,7 +1703,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 			if (IsLoading()) return;
 			this.rowPropertyControl1.SetInitialValue(this.txtInitialValue.Text);
 
-			this.OnSettingChanged(sender, e);
+			this.OnValueChanged(sender, e);
 		}
 
 		private void btnShowRegExprEditor_Click(object sender, EventArgs e)
