@@ -666,64 +666,62 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels.Utils
 
 		#region Settings of the selected fields
 
-		public void SetTitle(string title)
+		private delegate void FieldSetter(FieldDescriptor field);
+
+		private void SetOnSelected(FieldSetter set)
 		{
 			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.Title = title;
+				set(field);
+		}
+
+		public void SetTitle(string title)
+		{
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.Title = title; });
 		}
 
 		public void SetEditControl(ControlInfo control)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.EditControl = control;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.EditControl = control; });
 		}
 
 		public void SetAddControl(ControlInfo control)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.AddControl = control;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.AddControl = control; });
 		}
 
 		public void SetReadOnlyControl(ControlInfo control)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.ReadOnlyControl = control;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.ReadOnlyControl = control; });
 		}
 
 		public void SetValidatorControl(ControlInfo control)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.ValidatorControl = control;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.ValidatorControl = control; });
 		}
 
 		public void SetAllowNull(bool allowNull)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.AllowNull = allowNull;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.AllowNull = allowNull; });
 		}
 
 		public void SetNullValueErrorMessage(string message)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.NullValueErrorMessage = message;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.NullValueErrorMessage = message; });
 		}
 
 		public void SetExpressionErrorMessage(string message)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.ExpressionErrorMessage = message;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.ExpressionErrorMessage = message; });
 		}
 
 		public void SetValidationExpression(string expression)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.ValidationExpression = expression;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.ValidationExpression = expression; });
 		}
 
 		public void SetInitialValue(string value)
 		{
-			foreach (FieldDescriptor field in this.GetSelectedFields())
-				field.InitialValue = value;
+			this.SetOnSelected(delegate(FieldDescriptor field) { field.InitialValue = value; });
 		}
 
 		#endregion
