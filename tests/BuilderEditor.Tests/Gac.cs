@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace BuilderEditor.Tests
@@ -59,24 +57,12 @@ namespace BuilderEditor.Tests
                 File.Copy(Path.Combine(WebSite.BuildOutput("005_Pellevio"), "Pellevio.BuilderEditor.dll"),
                     Path.Combine(folder, InstallFolder, "Pellevio.BuilderEditor.dll"));
 
-                var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1}",
-                    Path.Combine(bin, Path.GetFileName(Assembly.GetExecutingAssembly().Location)), test));
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                start.RedirectStandardError = true;
-                start.EnvironmentVariables["MONO_GAC_PREFIX"] = Path.Combine(folder, "gac");
-                start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry");
-                using (Process child = Process.Start(start))
-                {
-                    Task<string> stdout = child.StandardOutput.ReadToEndAsync();
-                    Task<string> stderr = child.StandardError.ReadToEndAsync();
-                    if (!child.WaitForExit(120000))
-                    {
-                        child.Kill();
-                        Assert.Fail("The test did not end in its child process (a window left open?)");
-                    }
-                    Assert.True(child.ExitCode == 0, stdout.Result + stderr.Result);
-                }
+                string output;
+                int exitCode = Ui.RunMono(string.Format("\"{0}\" {1}",
+                    Path.Combine(bin, Path.GetFileName(Assembly.GetExecutingAssembly().Location)), test),
+                    120, "The test did not end in its child process (a window left open?)", out output,
+                    "MONO_GAC_PREFIX", Path.Combine(folder, "gac"), "MONO_REGISTRY_PATH", Path.Combine(folder, "registry"));
+                Assert.True(exitCode == 0, output);
             }
             finally
             {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Threading.Tasks;
 using System.Xml;
 using Xunit;
 
@@ -36,29 +34,10 @@ namespace BuilderEditor.Tests
         /// <summary>Runs the installer run with <paramref name="switches"/>; returns its exit code, keeps its output.</summary>
         private int Run(string switches)
         {
-            // this assembly is in tests/BuilderEditor.Tests/bin/<Configuration>/net48, the others likewise
-            DirectoryInfo output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
-            string tail = Path.Combine("bin", output.Parent.Name, output.Name);
-            string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
-            var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"",
-                Path.Combine(root, "stubs", "InstallUtil", tail, "InstallUtil.exe"), switches,
-                Path.Combine(root, "004_InstallationActions", tail, "InstallationActions.dll")));
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            start.RedirectStandardError = true;
-            start.EnvironmentVariables["IIS_METABASE"] = Metabase;
-            using (Process process = Process.Start(start))
-            {
-                Task<string> stdout = process.StandardOutput.ReadToEndAsync();
-                Task<string> stderr = process.StandardError.ReadToEndAsync();
-                if (!process.WaitForExit(60000))
-                {
-                    process.Kill();
-                    Assert.Fail("The run did not end (status form left open?)");
-                }
-                _output = stdout.Result + stderr.Result;
-                return process.ExitCode;
-            }
+            return Ui.RunMono(string.Format("\"{0}\" {1} \"{2}\"",
+                Path.Combine(WebSite.BuildOutput("stubs", "InstallUtil"), "InstallUtil.exe"), switches,
+                Path.Combine(WebSite.BuildOutput("004_InstallationActions"), "InstallationActions.dll")),
+                60, "The run did not end (status form left open?)", out _output, "IIS_METABASE", Metabase);
         }
 
         /// <summary>The entries under web site 1's Root as "name path", children after their parent.</summary>

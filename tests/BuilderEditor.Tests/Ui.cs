@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -55,6 +57,33 @@ namespace BuilderEditor.Tests
             MethodInfo main = program.GetMethod("Main", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             try { main.Invoke(null, main.GetParameters().Length == 0 ? null : new object[] { new string[0] }); }
             catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        /// <summary>
+        /// Runs <c>mono</c> with <paramref name="arguments"/> and the environment variables given
+        /// (name, value, name, value …); returns its exit code and its output. A run that does not
+        /// end within <paramref name="seconds"/> fails the test with <paramref name="hung"/>.
+        /// </summary>
+        public static int RunMono(string arguments, int seconds, string hung, out string output, params string[] environment)
+        {
+            var start = new ProcessStartInfo("mono", arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardError = true;
+            for (int i = 0; i < environment.Length; i += 2)
+                start.EnvironmentVariables[environment[i]] = environment[i + 1];
+            using (Process process = Process.Start(start))
+            {
+                Task<string> stdout = process.StandardOutput.ReadToEndAsync();
+                Task<string> stderr = process.StandardError.ReadToEndAsync();
+                if (!process.WaitForExit(seconds * 1000))
+                {
+                    process.Kill();
+                    Assert.Fail(hung);
+                }
+                output = stdout.Result + stderr.Result;
+                return process.ExitCode;
+            }
         }
 
         /// <summary>True for a message box; its text is read from Mono's message box form.</summary>
