@@ -164,10 +164,15 @@ namespace BuilderEditor.Tests
                 next.PerformClick();
                 ((TextBox)Ui.Field(assemblies, "assemblyFileTextBox")).Text = typeof(object).Assembly.Location;
                 next.PerformClick();
+                // Back from another assembly's types: System.Web's types replace them.
+                ((TextBox)Ui.Field(assemblies, "assemblyFileTextBox")).Text = typeof(Pellevio.BuilderEditor.BuilderEditor).Assembly.Location;
+                next.PerformClick();
+                ((Button)Ui.Field(wizard, "BtnNavigate0")).PerformClick();
                 ((RadioButton)Ui.Field(assemblies, "chooseAssemblyRadio")).Checked = true;
                 ((ListBox)Ui.Field(assemblies, "assemblyListBox")).SelectedIndex = 0;
                 next.PerformClick();
                 var controls = (CheckedListBox)Ui.Field((Control)((WizardForm)wizard).GetPage(1), "controlsListBox");
+                Assert.False(controls.Items.Contains(typeof(Pellevio.BuilderEditor.BuilderEditor).FullName));
                 next.PerformClick();
                 controls.SetItemChecked(controls.Items.IndexOf(typeof(System.Web.UI.WebControls.DropDownList).FullName), true);
                 next.PerformClick();

@@ -104,6 +104,9 @@ namespace BuilderEditor.Tests
                 var tree = Ui.Find<TreeView>(page, "stylesTree");
                 Assert.Equal(new[] { "BuilderEditor", "Header", "Footer", "Items", "NoData", "Command", "Pager", "Error" },
                     Array.ConvertAll(new ArrayList(tree.Nodes).ToArray(), n => ((TreeNode)n).Text));
+                var align = Ui.Find<ComboBox>(page, "cbxHorizontalAlign");
+                tree.SelectedNode = tree.Nodes[0];
+                align.SelectedItem = ComboItems.FetchComboBoxTextPair(align.Items, (int)HorizontalAlign.Right);
                 tree.SelectedNode = tree.Nodes[1];
                 Ui.Find<CheckBox>(page, "checkBold").Checked = true;
                 Ui.Find<ColorPicker>(page, "backgroundColorControl").TextValue = "#FFCC00";
@@ -114,9 +117,9 @@ namespace BuilderEditor.Tests
                 size.SelectedIndex = 10;
                 Assert.True(Ui.Find<BorderWidthEditor>(page, "unitFontControl").Enabled);
                 Ui.Find<BorderWidthEditor>(page, "unitFontControl").UnitTextValue = "14pt";
-                var align = Ui.Find<ComboBox>(page, "cbxHorizontalAlign");
                 align.SelectedItem = ComboItems.FetchComboBoxTextPair(align.Items, (int)HorizontalAlign.Center);
             });
+            Assert.Equal(HorizontalAlign.Right, control.HorizontalAlign);
             Assert.True(control.HeaderStyle.Font.Bold);
             Assert.Equal(Color.FromArgb(0xFF, 0xCC, 0x00).ToArgb(), control.HeaderStyle.BackColor.ToArgb());
             Assert.Equal(FontUnit.Point(14), control.EditItemStyle.Font.Size);
@@ -139,7 +142,7 @@ namespace BuilderEditor.Tests
                 field.RegisterHandler((Field.CreateControlHandler)((s, e) =>
                 {
                     if (e.Control != null) return;
-                    created.Add(e.ControlId + ":" + e.FormattedValues["[CONTROL_TO_VALIDATE]"]);
+                    created.Add(e.ControlId + ":" + e.FormattedValues["[CONTROL_TO_VALIDATE]"] + ":" + e.FormattedValues["[FIELDNAME]"]);
                     e.Control = (WebControl)Activator.CreateInstance(e.ControlType);
                     e.Control.ID = e.ControlId + created.Count;
                 }));
@@ -149,7 +152,7 @@ namespace BuilderEditor.Tests
             // Add: a required field gets the format's marker and, with validators in the template, its validator's cell.
             Assert.Equal("<tr class=row><td class=title>Name <span style=\"color:red\">*</span></td><td class=input><TextBox1></td>"
                 + "<td class=check><RegexValidator2></td></tr>", name.BuildTemplate(TemplateKind.Add, format, true, true, false, false, true));
-            Assert.Equal(new[] { "TextBox:", "RegexValidator:TextBox1" }, created.ToArray(typeof(string)));
+            Assert.Equal(new[] { "TextBox::Name", "RegexValidator:TextBox1:Name" }, created.ToArray(typeof(string)));
             // A field without an add control has no row in the add template; a field without a validator gets an empty cell.
             Assert.Equal("", code.BuildTemplate(TemplateKind.Add, format, true, true, false, false, true));
             Assert.Equal("<tr class=row><td class=title>Code</td><td class=input><TextBox3></td><td class=check></td></tr>",

@@ -296,6 +296,14 @@ namespace Pellevio.BuilderEditor
             set { ((TableStyle)ControlStyle).GridLines = value; }
         }
 
+        [Category("Appearance")]
+        [DefaultValue(HorizontalAlign.NotSet)]
+        public virtual HorizontalAlign HorizontalAlign
+        {
+            get { return ((TableStyle)ControlStyle).HorizontalAlign; }
+            set { ((TableStyle)ControlStyle).HorizontalAlign = value; }
+        }
+
         /// <summary>Style of the status row.</summary>
         [Category("Styles")]
         [PersistenceMode(PersistenceMode.InnerProperty)]

@@ -543,6 +543,7 @@ namespace App.Forms.Templates
 			{
 				typeNames[i] = types[i].FullName;
 			}
+			this.controlsListBox.Items.Clear();
 			this.controlsListBox.Items.AddRange(typeNames);
 			this.assembly = newAssembly;
 			this.controlTypes = types;

@@ -316,6 +316,7 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels.Utils
 				values["[VALIDATION_EXPRESSION]"] = this.validationExpression;
 				values["[ERROR_MESSAGE]"] = this.expressionErrorMessage;
 				values["[CONTROL_TO_VALIDATE]"] = string.Empty;
+				values["[FIELDNAME]"] = this.fieldName;
 
 				Control control = (kind == RowsPanel.TemplateKind.Add) ? this.controls.AddControl
 					: (kind == RowsPanel.TemplateKind.Edit) ? this.controls.EditControl : this.controls.ReadOnlyControl;
