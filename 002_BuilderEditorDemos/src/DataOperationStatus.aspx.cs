@@ -35,16 +35,16 @@ namespace BuilderEditorDemos
             {
                 IndexedDictionary values = new IndexedDictionary();
                 values.Add("CustomerID", "DUMMYID");
-                values.Add("Address", null);
-                values.Add("City", null);
+                values.Add("Address", DBNull.Value);
+                values.Add("City", DBNull.Value);
                 values.Add("CompanyName", "Dummy company");
-                values.Add("ContactName", null);
-                values.Add("ContactTitle", null);
-                values.Add("Country", null);
-                values.Add("Fax", null);
-                values.Add("Phone", null);
-                values.Add("PostalCode", null);
-                values.Add("Region", null);
+                values.Add("ContactName", DBNull.Value);
+                values.Add("ContactTitle", DBNull.Value);
+                values.Add("Country", DBNull.Value);
+                values.Add("Fax", DBNull.Value);
+                values.Add("Phone", DBNull.Value);
+                values.Add("PostalCode", DBNull.Value);
+                values.Add("Region", DBNull.Value);
 
                 NorthwindManager.Instance.AddCustomer(values);
             }
