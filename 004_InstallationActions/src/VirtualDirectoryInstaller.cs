@@ -176,9 +176,10 @@ namespace InstallationActions
                 virtualDir.Properties["AppRoot"][0] = String.Empty;
             }
 
-            // Runs for every entry, applications or not, and is committed in the same
+            // Only an application is created as one, and it is committed in the same
             // CommitChanges call as the path.
-            virtualDir.Invoke("AppCreate", false);
+            if (isApplication)
+                virtualDir.Invoke("AppCreate", false);
             virtualDir.CommitChanges();
 
             // success

@@ -40,23 +40,23 @@ namespace BuilderEditor.Tests
                 60, "The run did not end (status form left open?)", out _output, "IIS_METABASE", Metabase);
         }
 
-        /// <summary>The entries under web site 1's Root as "name path", children after their parent.</summary>
-        private string[] Entries()
+        /// <summary>The entries under web site 1's Root as "name value" of the property, children after their parent.</summary>
+        private string[] Entries(string property = "Path")
         {
             var document = new XmlDocument();
             document.Load(Metabase);
             var entries = new List<string>();
-            AddEntries((XmlElement)document.SelectSingleNode("/Metabase/Entry[@Name='W3SVC']/Entry[@Name='1']/Entry[@Name='Root']"), "", entries);
+            AddEntries((XmlElement)document.SelectSingleNode("/Metabase/Entry[@Name='W3SVC']/Entry[@Name='1']/Entry[@Name='Root']"), "", property, entries);
             return entries.ToArray();
         }
 
-        private static void AddEntries(XmlElement parent, string prefix, List<string> entries)
+        private static void AddEntries(XmlElement parent, string prefix, string property, List<string> entries)
         {
             foreach (XmlElement entry in parent.SelectNodes("Entry"))
             {
                 string name = prefix + entry.GetAttribute("Name");
-                entries.Add(name + " " + ((XmlElement)entry.SelectSingleNode("Property[@Name='Path']")).GetAttribute("Value"));
-                AddEntries(entry, name + "/", entries);
+                entries.Add(name + " " + ((XmlElement)entry.SelectSingleNode("Property[@Name='" + property + "']")).GetAttribute("Value"));
+                AddEntries(entry, name + "/", property, entries);
             }
         }
 
@@ -73,6 +73,9 @@ namespace BuilderEditor.Tests
             string first = Path.Combine(_dir, "Be App");
             Assert.Equal(0, Run("\"/InstallDir=" + first + "/.\""));
             Assert.Equal(Demos(first), Entries());
+            // only CS and VB are applications
+            Assert.Equal(new[] { "BuilderEditorDemos ", "BuilderEditorDemos/CS /LM/W3SVC/1/Root/BuilderEditorDemos/CS",
+                "BuilderEditorDemos/VB /LM/W3SVC/1/Root/BuilderEditorDemos/VB" }, Entries("AppRoot"));
 
             string second = Path.Combine(_dir, "Other");
             Assert.Equal(0, Run("\"/InstallDir=" + second + "\""));
