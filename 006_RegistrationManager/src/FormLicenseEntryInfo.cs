@@ -323,6 +323,7 @@ namespace RegistrationManager
 						if( key != null )
 						{
 							string installDir = (string) key.GetValue(BuilderEditorSettings.InstallEntryName);
+							key.Close();
 							// A blank or whitespace-only value counts as not installed.
 							if( installDir != null && installDir.Trim().Length > 0 )
 							{
