@@ -256,6 +256,66 @@ namespace BuilderEditor.Tests
         }
 
         [Fact]
+        public void AssemblySettingsUpdateTheFileAndRemoveWhatTheNewAssemblyLacks()
+        {
+            MethodInfo removeMissing = typeof(App.Forms.Templates.AssemblySettingsForm).GetMethod("ConfirmAndRemoveMissing", BindingFlags.Instance | BindingFlags.NonPublic);
+            ConfigDatabase.ControlsDataTable controls = editor.configStore.Control;
+            Run(() =>
+            {
+                Press(Viewer("controlsViewer", ControlsTab), "addButton");
+                var viewer = Viewer("assembliesViewer", 0);
+                viewer.SelectItemByText(typeof(System.Web.UI.Control).Assembly.FullName);
+                Press(viewer, "settingsButton");
+                // Discarding the update leaves the assembly the wizard added.
+                Assert.Equal(2, editor.configStore.Assembly.Count);
+                viewer.SelectItemByText(typeof(System.Web.UI.Control).Assembly.FullName);
+                Press(viewer, "settingsButton");
+                Assert.Null(editor.configStore.Mapping.FindByTypeName("System.Boolean"));
+                Assert.Equal(new[] { "Editor1", "RegexValidator" }, Column(Viewer("controlsViewer", ControlsTab), 0));
+                Press(editor, "btnCancel");
+            },
+            wizard =>
+            {
+                var next = (Button)Ui.Field(wizard, "BtnNavigate1");
+                ((RadioButton)Ui.Field((Control)((WizardForm)wizard).GetPage(0), "newAssemblyRadio")).Checked = true;
+                ((TextBox)Ui.Field((Control)((WizardForm)wizard).GetPage(0), "assemblyFileTextBox")).Text = typeof(Pellevio.BuilderEditor.BuilderEditor).Assembly.Location;
+                next.PerformClick();
+                ((CheckedListBox)Ui.Field((Control)((WizardForm)wizard).GetPage(1), "controlsListBox")).SetItemChecked(0, true);
+                next.PerformClick();
+                ((TextBox)((Control[])Ui.Field((Control)((WizardForm)wizard).GetPage(2), "inputControls"))[0]).Text = "Editor1";
+                // Next turns into Done once the wizard's messages have run.
+                Application.DoEvents();
+                next.PerformClick();
+            },
+            d =>
+            {
+                // The same file again: nothing to remove, yet the assembly is changed.
+                Press(d, "btnSearchFile");
+                Press(d, "btnCancel");
+            },
+            fileDialog =>
+            {
+                // Mono's file dialog: the file name typed in its box, then Open.
+                foreach (Control box in fileDialog.Controls)
+                    if (box.GetType() == typeof(ComboBox) && box.Text == "") box.Text = typeof(System.Web.UI.Control).Assembly.Location;
+                foreach (Control button in fileDialog.Controls)
+                    if (button.Text == "Open") ((Button)button).PerformClick();
+            },
+            Message("The assembly has been updated.", DialogResult.OK),
+            Message("Do you want to save the changes?", DialogResult.No),
+            d =>
+            {
+                // A second update meets the mappings the first one removed.
+                removeMissing.Invoke(d, new object[] { new Type[0], new[] { controls.FindByFullName("CheckBox"), controls.FindByFullName("Label") } });
+                removeMissing.Invoke(d, new object[] { new Type[0], new[] { controls.FindByFullName("TextBox") } });
+                Press(d, "btnOk");
+            },
+            Message("These controls are not in the new assembly and will be removed:\n* CheckBox (System.Web.UI.WebControls.CheckBox)\n* Label (System.Web.UI.WebControls.Label)\n\nDo you want to continue?\n", DialogResult.Yes),
+            Message("These controls are not in the new assembly and will be removed:\n* TextBox (System.Web.UI.WebControls.TextBox)\n\nDo you want to continue?\n", DialogResult.Yes),
+            Message("Do you want to save the changes?", DialogResult.No));
+        }
+
+        [Fact]
         public void OkWritesTheFileAndReadingItBackGivesTheSameRows()
         {
             Run(() =>

@@ -171,6 +171,25 @@ namespace BuilderEditor.Tests
             Assert.Equal("TextBox5", name.Controls.AddControl.ID);
         }
 
+        [Fact]
+        public void ControlsOfTheTemplatesAreNamedApartFromTheDesignersComponents()
+        {
+            Type type = typeof(RowsPanel.TemplateBuilderBase).GetNestedType("ControlInstantiator", System.Reflection.BindingFlags.NonPublic);
+            object instantiator = Activator.CreateInstance(type, new Hashtable(), new Container(), new Names());
+            type.GetMethod("InitializeControlList").Invoke(instantiator, new object[] { 2 });
+            Assert.Equal("TextBox1", type.GetMethod("AddControl").Invoke(instantiator, new object[] { new System.Web.UI.WebControls.TextBox { ID = "TextBox1" } }));
+            // An ID taken since the first control was added is replaced by a new name.
+            Assert.Equal("TextBox2", type.GetMethod("AddControl").Invoke(instantiator, new object[] { new System.Web.UI.WebControls.TextBox { ID = "TextBox1" } }));
+        }
+
+        /// <summary>The designer's name creation service: the type's name and a number.</summary>
+        private sealed class Names : System.ComponentModel.Design.Serialization.INameCreationService
+        {
+            public string CreateName(IContainer container, Type dataType) { return dataType.Name + (container.Components.Count + 1); }
+            public bool IsValidName(string name) { return true; }
+            public void ValidateName(string name) { }
+        }
+
         /// <summary>
         /// Shows the page on the control in a window, lets the test edit it, applies it and closes it.
         /// </summary>

@@ -192,7 +192,7 @@ namespace ListViewControls
         /// <param name="items">The column definitions.</param>
         public void SetColumns(ColumnDefinition[] items)
         {
-            // Columns.AddRange appends to any existing headers. A width of -1 sizes a column to
+            // The headers replace any earlier ones. A width of -1 sizes a column to
             // its longest item and -2 to its header text. One such column sets autoResize, and
             // later adds then recompute the widths.
             ColumnHeader[] headers = new ColumnHeader[items.Length];
@@ -205,6 +205,7 @@ namespace ListViewControls
                 if ((items[i].Width == -1) || (items[i].Width == -2)) 
                     this.autoResize = true;
             }
+            this.ListView.Columns.Clear();
             this.ListView.Columns.AddRange(headers);
             // The definitions are kept so ResizeColumns can reapply the original widths by
             // position. ResizeColumns relies on this array matching the headers one to one.

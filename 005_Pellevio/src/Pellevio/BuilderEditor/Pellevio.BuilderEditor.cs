@@ -330,6 +330,7 @@ namespace ListViewControls
 				for (int i = 0; i < this.inputControls.Length; i++)
 				{
 					base.Controls.Remove(this.inputControls[i]);
+					this.inputControls[i].Dispose();
 				}
 			}
 			string[] controlNames = (string[])arguments[1];
@@ -407,7 +408,9 @@ namespace ListViewControls
 
 		private void OnShowIdsClick(object sender, EventArgs e)
 		{
-			new EventHandlers.IdentifiersListForm(this.GetRegisteredIds()).ShowDialog();
+			EventHandlers.IdentifiersListForm form = new EventHandlers.IdentifiersListForm(this.GetRegisteredIds());
+			form.ShowDialog();
+			form.Dispose();
 		}
 
 		void App.Forms.Templates.IRowSource.Reset()

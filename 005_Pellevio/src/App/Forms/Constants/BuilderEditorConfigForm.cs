@@ -1165,6 +1165,7 @@ namespace App.Forms.Constants
 				}
 
 				this.configStore.Control.AcceptChanges();
+				this.configStore.Assembly.AcceptChanges();
 			}
 			catch (System.Exception ex)
 			{

@@ -242,7 +242,7 @@ namespace App.Forms.Constants
 
         private void CopyToRow(ConfigDatabase.ConstantEntry row)
         {
-            row.Name = this.txtConstantId.Text;
+            row.Name = this.txtConstantId.Text.Trim();
             row.Value = this.txtValue.Text;
             row.IsExpression = this.checkIsExpression.Checked;
         }

@@ -363,6 +363,7 @@ namespace App.Forms.Templates
 					fileName = assembly.CodeBase;
 					assemblyRow.FullName = assembly.FullName;
 					assemblyRow.CodeBase = fileName;
+					this.hasChanges = true;
 					labelAssemblyName.Text = assembly.FullName;
 					labelDirectory.Text = fileName;
 				}
@@ -478,8 +479,9 @@ namespace App.Forms.Templates
 				}
 
 				// A detail row with all four links cleared serves no control any more and is
-				// removed. This includes rows that had every link empty before this call.
-				foreach (ConfigDatabase.ControlDetailRow detail in base.GetRootSettings.Mapping.Rows)
+				// removed. This includes rows that had every link empty before this call. Select
+				// copies the rows not already deleted, so deleting one here leaves the loop intact.
+				foreach (ConfigDatabase.ControlDetailRow detail in base.GetRootSettings.Mapping.Select())
 					if (detail.IsAddControlNull() && detail.IsEditControlNull() && detail.IsReadOnlyControlNull() && detail.IsValidatorControlNull())
 						detail.Delete();
 

@@ -546,8 +546,9 @@ namespace Pellevio.Design.BuilderEditor.CustomPanels
 				{
 					get
 					{
-						if(_components==null)
-							_components = _container.Components;
+						// Read afresh each time: the container hands out a copy, which misses the
+						// components added after it.
+						_components = _container.Components;
 						return _components;
 					}
 				}
